@@ -157,7 +157,7 @@ namespace OcrDocs
         /// <summary>
         /// The object is written as the declared type T, not its runtime type.
         /// </summary>
-        public string Serialize<T>(Object o)
+        public string Serialize<T>(T o)
         {
             DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(T));
             MemoryStream ms = new MemoryStream();

@@ -136,7 +136,7 @@ namespace OcrDocs
 					// Page files are numbered from zero beside the input, e.g. scan.tif gives
 					// scan_0.tif and scan_1.tif.
 					string outFile = Path.Combine(Path.GetDirectoryName(inputFilePath), Path.GetFileNameWithoutExtension(inputFilePath) + "_" + i.ToString() + ".tif");
-					inputImage.Save(outFile, imageCodecInfo, null);
+					using (Bitmap frame = new Bitmap(inputImage)) frame.Save(outFile, imageCodecInfo, null);
 
 					outFilez.Add(outFile);
 				}

@@ -1,0 +1,10 @@
+namespace OcrDocs
+{
+    /// <summary>
+    /// Rodzaj strony obrazu.
+    /// </summary>
+    public enum ImagePageTypes
+    {
+        None
+    }
+}
