@@ -1,0 +1,21 @@
+using System.Drawing;
+using System.Xml;
+
+namespace OcrDocs {
+    public class OcrConfigComments {
+        /// <summary>
+        /// Color for visual representation
+        /// </summary>
+        public Color Color { get; set; }
+
+        /// <summary>
+        /// Only the color attribute is read here.
+        /// </summary>
+        public OcrConfigComments(XmlNode node) {
+            // Odczytanie koloru prezentacji.
+            XmlNode color = node.Attributes.GetNamedItem("color");
+            if (color == null) throw new System.Exception($"Brak definicji atrybutu 'color' w węźle {node.Name}");
+            this.Color = ColorTranslator.FromHtml(color.Value);
+        }
+    }
+}
