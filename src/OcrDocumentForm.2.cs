@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Json;
-using DevExpress.Utils;
 using Tesseract;
 using OcrDocs.Properties;
 
@@ -73,13 +72,11 @@ namespace OcrDocs
                         }
                     }
 
-                    // The recognised value is compared without removing its dashes or spaces, so a
-                    // recognised tax ID that still holds them never matches the edited field and
-                    // the question is always asked.
+                    // The recognised value is compared with its dashes and spaces removed as well.
                     if (result.Scalars.ContainsKey(OcrFields.SellerTaxid) && result.Scalars[OcrFields.SellerTaxid] != null)
                     {
                         var sellerTaxid = Convert.ToString(result.Scalars[OcrFields.SellerTaxid].Data);
-                        if (!string.IsNullOrEmpty(sellerTaxid) && txtSellerTaxid.Text.Replace("-", "").Replace(" ", "") != sellerTaxid)
+                        if (!string.IsNullOrEmpty(sellerTaxid) && txtSellerTaxid.Text.Replace("-", "").Replace(" ", "") != sellerTaxid.Replace("-", "").Replace(" ", ""))
                         {
                             if (MessageBox.Show("Numer NIP sprzedawcy jest inny niż numer NIP na dokumencie!\r\nCzy na pewno zarejestrować dokument?", "Ostrzeżenie", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                             {
@@ -101,7 +98,7 @@ namespace OcrDocs
                     if (result.Scalars.ContainsKey(OcrFields.PayerTaxid) && result.Scalars[OcrFields.PayerTaxid] != null)
                     {
                         var payerTaxid = Convert.ToString(result.Scalars[OcrFields.PayerTaxid].Data);
-                        if (!string.IsNullOrEmpty(payerTaxid) && txtPayerTaxid.Text.Replace("-", "").Replace(" ", "") != payerTaxid)
+                        if (!string.IsNullOrEmpty(payerTaxid) && txtPayerTaxid.Text.Replace("-", "").Replace(" ", "") != payerTaxid.Replace("-", "").Replace(" ", ""))
                         {
                             if (MessageBox.Show("Numer NIP nabywcy jest inny niż numer NIP na dokumencie!\r\nCzy na pewno zarejestrować dokument?", "Ostrzeżenie", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                             {

@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -769,8 +770,464 @@ namespace OcrDocs
             }
         }
 
+        private void OcrDocumentForm_Shown(object sender, EventArgs e)
+        {
+            txtCompanyName.Text = MainForm.Company.name;
+            LoadDocumentImage();
+        }
 
+        private void OcrDocumentForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            Properties.Settings.Default.OcrDocumentForm_windowMaximized = this.WindowState == FormWindowState.Maximized;
+            if (this.WindowState == FormWindowState.Normal)
+            {
+                Properties.Settings.Default.OcrDocumentForm_windowLeft = this.Left;
+                Properties.Settings.Default.OcrDocumentForm_windowTop = this.Top;
+                Properties.Settings.Default.OcrDocumentForm_windowWidth = this.Width;
+                Properties.Settings.Default.OcrDocumentForm_windowHeight = this.Height;
+            }
+            Properties.Settings.Default.Save();
+            restProcessesDocAbort = true;
+        }
 
+        private void OcrDocumentForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            controlKeyDown = e.Control;
+            if (e.KeyCode == Keys.F2)
+            {
+                showLineBlocks = !showLineBlocks;
+                e.Handled = true;
+                pbScan.Invalidate();
+            }
+        }
 
+        private void OcrDocumentForm_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.ControlKey)
+                controlKeyDown = false;
+        }
+
+        private void LoadDocumentImage()
+        {
+            LoadDocumentImage(false);
+        }
+
+        /// <summary>
+        /// Recognises the current document (or takes it from restDocsQueue), extracts its data and
+        /// fills the form. keepLanguage keeps the language chosen from the menu.
+        /// </summary>
+        private void LoadDocumentImage(bool keepLanguage)
+        {
+            SourceDocument doc = sourceDocuments[currentDocIndex];
+            currentPageIndex = 0;
+            selectedStrings.Clear();
+            onMouseStr = null;
+            mouseSelectionStarted = false;
+            ShowPage();
+            Cursor = Cursors.WaitCursor;
+            ShowLoadingInfo("Rozpoznawanie dokumentu...");
+            try
+            {
+                OcrDocument ocrDoc;
+                if (!restDocsQueue.TryGetValue(doc.Id, out ocrDoc))
+                {
+                    ocrDoc = new OcrDocument();
+                    foreach (ImagePage page in doc.Pages)
+                        ocrDoc.Load(page.FileName);
+                    restDocsQueue[doc.Id] = ocrDoc;
+                }
+                if (restProcessDocsThread == null)
+                {
+                    restProcessDocsThread = new Thread(RestProcessDocs);
+                    restProcessDocsThread.IsBackground = true;
+                    restProcessDocsThread.Start(sourceDocuments.Skip(currentDocIndex + 1).ToList());
+                }
+                currentOcrDoc = ocrDoc;
+                if (!keepLanguage || currentLanguage == null)
+                    currentLanguage = OcrLanguage.DetectLanguage(languages, ocrDoc);
+                txtDetectedLang.Text = currentLanguage.Name;
+                LoadConfig(currentLanguage.Code);
+                result = ocrDoc.ExtractData();
+                allStrings = ocrDoc.GetAllStrings();
+                allDates = ocrDoc.FindAllDates();
+
+                haltEvents = true;
+                txtInvoiceNo.Text = ScalarText(OcrFields.InvoiceNo);
+                txtPayerTaxid.Text = ScalarText(OcrFields.PayerTaxid);
+                txtSellerTaxid.Text = ScalarText(OcrFields.SellerTaxid);
+                txtIssueDate.Text = ScalarText(OcrFields.IssueDate);
+                txtSaleDate.Text = ScalarText(OcrFields.SaleDate);
+                txtPaymentTerm.Text = ScalarText(OcrFields.PaymentTerm);
+                txtReceiptDate.Text = ScalarText(OcrFields.ReceiptDate);
+                txtPaymentName.Text = ScalarText(OcrFields.PaymentName);
+                txtBankAccountNo.Text = ScalarText(OcrFields.BankAccount);
+                txtCurrency.Text = ScalarText(OcrFields.Currency);
+                txtComments.Text = ScalarText(OcrFields.Comments);
+                txtCurrencyRate.Text = "";
+
+                DataTable dt = new DataTable();
+                dt.Columns.Add("TaxRate", typeof(string));
+                dt.Columns.Add("Netto", typeof(decimal));
+                dt.Columns.Add("Vat", typeof(decimal));
+                dt.Columns.Add("Brutto", typeof(decimal));
+                foreach (string rate in result.Amounts.Keys)
+                {
+                    DataRow row = dt.NewRow();
+                    row["TaxRate"] = rate;
+                    foreach (OcrExtractedData ed in result.Amounts[rate])
+                    {
+                        if (ed.FieldType == OcrFields.AmountNetto) row["Netto"] = ed.Data;
+                        else if (ed.FieldType == OcrFields.AmountVat) row["Vat"] = ed.Data;
+                        else if (ed.FieldType == OcrFields.AmountGross) row["Brutto"] = ed.Data;
+                    }
+                    dt.Rows.Add(row);
+                }
+                dgAmounts.DataSource = dt;
+
+                // Queue files are named queue_ocr_<type>_<id>_<vehicle>.pdf.
+                string[] fl = doc.OriginalFileName.StartsWith("queue_ocr_") ? doc.OriginalFileName.Split('_') : new string[0];
+                cmbVehiclePlate.SelectedIndex = 0;
+                if (!SelectVehicle(ScalarText(OcrFields.VehicleRegistrationPlates)) && fl.Length >= 5)
+                {
+                    foreach (EK_Vehicle v in cmbVehiclePlate.Items)
+                        if (v.ID.ToString() == Path.GetFileNameWithoutExtension(fl[4]))
+                            cmbVehiclePlate.SelectedItem = v;
+                }
+                cmbDocumentType.SelectedIndex = 0;
+                if (fl.Length >= 4)
+                    cmbDocumentType.SelectedIndex = fl[2] == "sale" ? 1 : 2;
+                else
+                    setDocumentType();
+                haltEvents = false;
+                btnRegister.Enabled = true;
+                ValidateFormWithResult(null);
+            }
+            finally
+            {
+                haltEvents = false;
+                HideLoadingInfo();
+                Cursor = Cursors.Arrow;
+            }
+            pbScan.Invalidate();
+        }
+
+        private string ScalarText(OcrFields field)
+        {
+            if (!result.Scalars.ContainsKey(field) || result.Scalars[field].Data == null)
+                return "";
+            object data = result.Scalars[field].Data;
+            return data is DateTime ? ((DateTime)data).ToString("yyyy-MM-dd") : Convert.ToString(data);
+        }
+
+        private bool SelectVehicle(string plates)
+        {
+            plates = plates.Replace(" ", "").Replace("-", "").ToUpper();
+            foreach (EK_Vehicle v in cmbVehiclePlate.Items)
+            {
+                if (v.ID != 0 && plates != "" && (v.NR_REJ ?? "").Replace(" ", "").Replace("-", "").ToUpper() == plates)
+                {
+                    cmbVehiclePlate.SelectedItem = v;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private void RestProcessDocs(object docs)
+        {
+            foreach (SourceDocument doc in (List<SourceDocument>)docs)
+            {
+                if (restProcessesDocAbort) return;
+                if (restDocsQueue.ContainsKey(doc.Id)) continue;
+                try
+                {
+                    OcrDocument ocrDoc = new OcrDocument();
+                    foreach (ImagePage page in doc.Pages)
+                        ocrDoc.Load(page.FileName);
+                    restDocsQueue[doc.Id] = ocrDoc;
+                }
+                catch (Exception)
+                {
+                    // The form recognises the document itself when it opens it and reports the error.
+                }
+            }
+        }
+
+        private void ShowPage()
+        {
+            SourceDocument doc = sourceDocuments[currentDocIndex];
+            Image old = pbScan.Image;
+            using (Image img = Image.FromFile(doc.Pages[currentPageIndex].FileName))
+                pbScan.Image = new Bitmap(img);
+            if (old != null) old.Dispose();
+            imageWidth = pbScan.Image.Width;
+            imageHeight = pbScan.Image.Height;
+            lbDocument.Text = string.Format("{0} / {1}", currentDocIndex + 1, sourceDocuments.Count);
+            lbPage.Text = string.Format("{0} / {1}", currentPageIndex + 1, doc.Pages.Count);
+            llOriginalFileName.Text = doc.OriginalFileName;
+            haltScaleEvent = true;
+            trackBar1.Value = trackBar1.Minimum;
+            haltScaleEvent = false;
+            ScaleImage();
+        }
+
+        private void ScaleImage()
+        {
+            plScrollBox.AutoScrollPosition = Point.Empty;
+            pbScan.Location = Point.Empty;
+            pbScan.Size = new Size(plScrollBox.Width * trackBar1.Value / 100, plScrollBox.Height * trackBar1.Value / 100);
+            pbScan.Invalidate();
+        }
+
+        private ImageScaleFactor getScaleFactor()
+        {
+            if (pbScan.Image == null)
+                return null;
+            ImageScaleFactor sf = new ImageScaleFactor();
+            sf.ScaleFactor = Math.Min((double)pbScan.ClientSize.Width / imageWidth, (double)pbScan.ClientSize.Height / imageHeight);
+            sf.ScaleFactorRev = 1 / sf.ScaleFactor;
+            sf.XOffset = (int)((pbScan.ClientSize.Width - imageWidth * sf.ScaleFactor) / 2);
+            sf.YOffset = (int)((pbScan.ClientSize.Height - imageHeight * sf.ScaleFactor) / 2);
+            return sf;
+        }
+
+        /// <summary>
+        /// Image rectangle of a control rectangle, e.g. the mouse selection.
+        /// </summary>
+        private Rectangle ToImageRectangle(ImageScaleFactor sf, Rectangle r)
+        {
+            return new Rectangle((int)((r.X - sf.XOffset) * sf.ScaleFactorRev), (int)((r.Y - sf.YOffset) * sf.ScaleFactorRev), (int)(r.Width * sf.ScaleFactorRev), (int)(r.Height * sf.ScaleFactorRev));
+        }
+
+        private void pbScan_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && result != null)
+            {
+                mouseSelectionStarted = true;
+                mouseSelectionStartPoint = e.Location;
+                mouseSelectionCurrentPoint = e.Location;
+            }
+        }
+
+        private void pbScan_MouseMove(object sender, MouseEventArgs e)
+        {
+            ImageScaleFactor sf = getScaleFactor();
+            if (sf == null || result == null)
+                return;
+            if (mouseSelectionStarted)
+            {
+                mouseSelectionCurrentPoint = e.Location;
+                pbScan.Invalidate();
+                return;
+            }
+            Point p = ToImageRectangle(sf, new Rectangle(e.Location, Size.Empty)).Location;
+            OcrString found = null;
+            foreach (OcrString os in allStrings)
+            {
+                if (os.PageIndex == currentPageIndex && !os.IsSpace && !string.IsNullOrWhiteSpace(os.Content) && new Rectangle(os.HPos, os.VPos, os.Width, os.Height).Contains(p))
+                {
+                    found = os;
+                    break;
+                }
+            }
+            if (found != onMouseStr)
+            {
+                onMouseStr = found;
+                pbScan.Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Ends a drag: the strings inside the rectangle are selected, added to the selection
+        /// while Ctrl is held. A plain click is left to pbScan_MouseClick, which runs first.
+        /// </summary>
+        private void pbScan_MouseUp(object sender, MouseEventArgs e)
+        {
+            if (!mouseSelectionStarted)
+                return;
+            mouseSelectionStarted = false;
+            Rectangle r = new Rectangle(Math.Min(mouseSelectionStartPoint.X, e.X), Math.Min(mouseSelectionStartPoint.Y, e.Y), Math.Abs(mouseSelectionStartPoint.X - e.X), Math.Abs(mouseSelectionStartPoint.Y - e.Y));
+            ImageScaleFactor sf = getScaleFactor();
+            if (sf != null && (r.Width > 3 || r.Height > 3))
+            {
+                if (!controlKeyDown)
+                    selectedStrings.Clear();
+                Rectangle ir = ToImageRectangle(sf, r);
+                foreach (OcrString os in allStrings)
+                {
+                    if (os.PageIndex == currentPageIndex && !os.IsSpace && !string.IsNullOrWhiteSpace(os.Content) && !selectedStrings.Contains(os) && ir.Contains(new Rectangle(os.HPos, os.VPos, os.Width, os.Height)))
+                        selectedStrings.Add(os);
+                }
+            }
+            pbScan.Invalidate();
+        }
+
+        /// <summary>
+        /// Puts the clicked text into the field the item names and records it in result with its
+        /// strings.
+        /// </summary>
+        private void miImageClick(object sender, EventArgs e)
+        {
+            ToolStripMenuItem mi = (ToolStripMenuItem)sender;
+            List<OcrString> strings = mi.Tag is OcrString ? new List<OcrString> { (OcrString)mi.Tag } : new List<OcrString>((List<OcrString>)mi.Tag);
+            string text = string.Join(" ", strings.Select(s => s.Content).ToArray()).Trim();
+            OcrFields field = OcrFields.Unknown;
+            object data = text;
+            Control target = null;
+            switch (mi.Text)
+            {
+                case "-> Numer faktury": field = OcrFields.InvoiceNo; target = txtInvoiceNo; break;
+                case "-> NIP Nabywcy": field = OcrFields.PayerTaxid; target = txtPayerTaxid; break;
+                case "-> NIP Sprzedawcy": field = OcrFields.SellerTaxid; target = txtSellerTaxid; break;
+                case "-> Data wystawienia": field = OcrFields.IssueDate; target = txtIssueDate; break;
+                case "-> Data sprzedaży": field = OcrFields.SaleDate; target = txtSaleDate; break;
+                case "-> Termin płatności": field = OcrFields.PaymentTerm; target = txtPaymentTerm; break;
+                case "-> Data otrzymania dokumentu": field = OcrFields.ReceiptDate; target = txtReceiptDate; break;
+                case "-> Forma płatności": field = OcrFields.PaymentName; target = txtPaymentName; break;
+                case "-> Numer rachunku bankowego": field = OcrFields.BankAccount; target = txtBankAccountNo; break;
+                case "-> Waluta": field = OcrFields.Currency; target = txtCurrency; break;
+                case "-> Uwagi": field = OcrFields.Comments; target = txtComments; break;
+                case "-> Numer rejestracyjny pojazdu": field = OcrFields.VehicleRegistrationPlates; break;
+                case "Kopiuj":
+                    Clipboard.SetText(text);
+                    return;
+            }
+            if (field == OcrFields.IssueDate || field == OcrFields.SaleDate || field == OcrFields.PaymentTerm || field == OcrFields.ReceiptDate)
+            {
+                DateTime? date = strings[0].TryGetDate(text);
+                if (date == null)
+                {
+                    MessageBox.Show("Zaznaczony tekst nie jest datą: " + text, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+                data = date.Value;
+                text = date.Value.ToString("yyyy-MM-dd");
+            }
+
+            if (field != OcrFields.Unknown)
+            {
+                result.Scalars[field] = new OcrExtractedData(data, strings[0], field) { FromStrings = strings };
+                if (target != null)
+                    target.Text = text;
+                else
+                    SelectVehicle(text);
+            }
+            else
+            {
+                string rate = mi.ToolTipText;
+                string context = "taxrate";
+                if (mi.Text == "-> Stawka VAT")
+                {
+                    rate = text.Replace("%", "").Trim().ToUpper();
+                    field = OcrFields.TaxRate;
+                    data = rate;
+                    SetTaxRate(rate);
+                }
+                else
+                {
+                    string cur;
+                    decimal? amount = strings[0].TryGetAmount(text, out cur);
+                    if (amount == null)
+                    {
+                        MessageBox.Show("Zaznaczony tekst nie jest kwotą: " + text, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
+                    data = amount.Value;
+                    field = mi.Text.EndsWith("netto") ? OcrFields.AmountNetto : mi.Text.EndsWith("VAT") ? OcrFields.AmountVat : OcrFields.AmountGross;
+                    context = field == OcrFields.AmountNetto ? "netto" : field == OcrFields.AmountVat ? "vat" : "brutto";
+                    string column = field == OcrFields.AmountNetto ? "Netto" : field == OcrFields.AmountVat ? "Vat" : "Brutto";
+                    foreach (DataGridViewRow row in dgAmounts.Rows)
+                    {
+                        if (Convert.ToString(row.Cells["TaxRate"].Value).Trim().ToUpper() == rate)
+                            row.Cells[column].Value = amount.Value;
+                    }
+                }
+                if (!result.Amounts.ContainsKey(rate))
+                    result.Amounts.Add(rate, new List<OcrExtractedData>());
+                result.Amounts[rate].RemoveAll(d => d.FieldType == field);
+                result.Amounts[rate].Add(new OcrExtractedData(data, strings[0], field) { FromStrings = strings, Context = context });
+            }
+            selectedStrings.Clear();
+            pbScan.Invalidate();
+        }
+
+        /// <summary>
+        /// Adds a row of the amounts grid with the given rate unless one has it already.
+        /// </summary>
+        private void SetTaxRate(string rate)
+        {
+            DataTable dt = (DataTable)dgAmounts.DataSource;
+            foreach (DataRow row in dt.Rows)
+            {
+                if (Convert.ToString(row["TaxRate"]).Trim().ToUpper() == rate.Trim().ToUpper())
+                    return;
+            }
+            DataRow newRow = dt.NewRow();
+            newRow["TaxRate"] = rate;
+            dt.Rows.Add(newRow);
+            ValidateFormWithResult(dgAmounts);
+        }
+
+        /// <summary>
+        /// Checks the whole form; one line per problem goes into errors or warnings. Returns true
+        /// when there is no error.
+        /// </summary>
+        private bool ValidateForm(Control control, ref StringBuilder errors, ref StringBuilder warnings)
+        {
+            if (string.IsNullOrWhiteSpace(txtInvoiceNo.Text))
+                errors.AppendLine("# Brak numeru faktury");
+            if (cmbDocumentType.SelectedIndex <= 0)
+                errors.AppendLine("# Nie wybrano typu dokumentu");
+            else if (cmbDocumentType.SelectedIndex == 1 && string.IsNullOrWhiteSpace(txtPayerTaxid.Text))
+                errors.AppendLine("# Brak numeru NIP nabywcy");
+            else if (cmbDocumentType.SelectedIndex == 2 && string.IsNullOrWhiteSpace(txtSellerTaxid.Text))
+                errors.AppendLine("# Brak numeru NIP sprzedawcy");
+
+            MaskedTextBox[] dates = { txtIssueDate, txtSaleDate, txtPaymentTerm, txtReceiptDate };
+            string[] names = { "wystawienia", "sprzedaży", "płatności", "otrzymania dokumentu" };
+            DateTime date;
+            for (int i = 0; i < dates.Length; i++)
+            {
+                if (dates[i].Text.Replace("-", "").Trim() == "")
+                {
+                    if (dates[i] == txtIssueDate)
+                        errors.AppendLine("# Brak daty wystawienia");
+                }
+                else if (!DateTime.TryParseExact(dates[i].Text, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                    errors.AppendLine("# Nieprawidłowa data " + names[i]);
+            }
+
+            if (cbxPL_IBAN.Checked && txtBankAccountNo.Text.Trim() != "" && !IbanValidator.IsValidBankAccountNumber(txtBankAccountNo.Text))
+                errors.AppendLine("# Nieprawidłowy numer rachunku bankowego");
+            if (!IsValidCurrency(txtCurrency.Text))
+                errors.AppendLine("# Nieprawidłowy kod waluty");
+
+            string message;
+            bool isWarning;
+            if (!ValidateTaxRateValues(out message, out isWarning))
+            {
+                if (isWarning)
+                    warnings.AppendLine(message);
+                else
+                    errors.AppendLine(message);
+            }
+            return errors.Length == 0;
+        }
+
+        /// <summary>
+        /// Asks the service whether the document is registered already; the tax id sent is the
+        /// other party's. A failed call throws to the caller.
+        /// </summary>
+        private bool DocumentAlreadyRegistered(string invoiceNo, int documentTypeIndex, string payerTaxid, string sellerTaxid, string issueDate)
+        {
+            var service = new JsonService(Properties.Settings.Default.UploadServiceUrl, LoginForm.Login, LoginForm.Password, Properties.Settings.Default.UploadServiceUseTls13);
+            string response = service.Call(string.Format("check-doc-exist?CompanyNumber={0}&DocumentType={1}&InvoiceNo={2}&Taxid={3}&IssueDate={4}",
+                Uri.EscapeDataString(MainForm.Company.number.ToString()),
+                documentTypeIndex == 1 ? "sale" : "purchase",
+                Uri.EscapeDataString(invoiceNo),
+                Uri.EscapeDataString(documentTypeIndex == 1 ? payerTaxid : sellerTaxid),
+                Uri.EscapeDataString(issueDate)), "", false);
+            return service.Deserialise<EK_CheckDocExistResult>(response).Exists;
+        }
     }
 }
