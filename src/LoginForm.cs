@@ -43,7 +43,7 @@ namespace OcrDocs
             catch (Exception ex)
             {
                 this.Cursor = Cursors.Default;
-                string msg = GetHttpError(ex);
+                string msg = OcrDocumentForm.GetHttpError(ex);
                 MessageBox.Show(string.IsNullOrEmpty(msg) ? ex.Message : msg, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -60,23 +60,6 @@ namespace OcrDocs
         {
             JsonService service = new JsonService(Settings.Default.UploadServiceUrl, login, password, Settings.Default.UploadServiceUseTls13);
             return service.Deserialise<List<EK_Company>>(service.Call("companies", "", false));
-        }
-
-        /// <summary>
-        /// The text of the service's error response, or null when there is none.
-        /// </summary>
-        internal static string GetHttpError(Exception ex)
-        {
-            System.Net.WebException wex = ex as System.Net.WebException;
-            if (wex == null || wex.Response == null)
-                return null;
-            string msg;
-            using (var stream = wex.Response.GetResponseStream())
-            {
-                msg = new System.IO.StreamReader(stream).ReadToEnd();
-            }
-            wex.Response.Close();
-            return msg;
         }
 
         private void btnSettings_Click(object sender, EventArgs e)

@@ -77,7 +77,7 @@ namespace OcrDocs
             }
             catch (Exception ex)
             {
-                string msg = LoginForm.GetHttpError(ex);
+                string msg = OcrDocumentForm.GetHttpError(ex);
                 MessageBox.Show(string.IsNullOrEmpty(msg) ? ex.Message : msg, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }

@@ -1154,7 +1154,7 @@ namespace OcrDocs
             }
         }
 
-        private string GetHttpError(Exception ex)
+        internal static string GetHttpError(Exception ex)
         {
             string msg = null;
 

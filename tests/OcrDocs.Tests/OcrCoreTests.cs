@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using Xunit;
 
@@ -7,13 +6,8 @@ namespace OcrDocs.Tests
 {
     public class OcrCoreTests
     {
-        static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
-
-        static readonly string[] Polish = {
-            "Faktura VAT nr FV/12/2026", "Data wystawienia: 2026-12-01", "Data sprzedaży: 2026-11-30", "Termin płatności: 2026-12-15",
-            "Sprzedawca: Gamma Handel Sp. z o.o.|Nabywca: Biuro Rachunkowe Alfa Sp. z o.o.", "NIP: 123-456-32-18|NIP: 526-025-02-74",
-            "Forma płatności: przelew", "Nr konta: 61 1090 1014 0000 0712 1981 2874", "Waluta: PLN",
-            "Stawka VAT   Netto   VAT   Brutto", "23%   1 000,00   230,00   1 230,00", "Razem do zapłaty: 1 230,00 PLN" };
+        static readonly string Dir = TestSupport.Dir;
+        static readonly string[] Polish = TestSupport.PolishInvoice;
 
         static readonly string[] English = {
             "Invoice No INV/7/2026", "Issue date: 2026-12-01", "Sale date: 2026-11-30", "Due date: 2026-12-15",
@@ -28,20 +22,7 @@ namespace OcrDocs.Tests
 
         static OcrDocument Read(string[] lines)
         {
-            string file = Path.Combine(Path.GetTempPath(), "ocrcore-" + Guid.NewGuid().ToString("N") + ".png");
-            using (Bitmap bmp = new Bitmap(1600, 1200))
-            using (Graphics g = Graphics.FromImage(bmp))
-            using (Font font = new Font("DejaVu Sans", 20))
-            {
-                g.Clear(Color.White);
-                for (int i = 0; i < lines.Length; i++)
-                {
-                    string[] cols = lines[i].Split('|');
-                    for (int c = 0; c < cols.Length; c++)
-                        g.DrawString(cols[c], font, Brushes.Black, 80 + c * 720, 60 + i * 50);
-                }
-                bmp.Save(file);
-            }
+            string file = TestSupport.DrawInvoice(lines);
             OcrDocument doc = new OcrDocument();
             doc.Load(file);
             File.Delete(file);

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using OcrDocs.AccountingService;
-using OcrDocs.Properties;
 using Xunit;
 
 namespace OcrDocs.Tests
@@ -17,13 +13,7 @@ namespace OcrDocs.Tests
     public class OcrDocumentFormTests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-        static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
-
-        static readonly string[] Invoice = {
-            "Faktura VAT nr FV/12/2026", "Data wystawienia: 2026-12-01", "Data sprzedaży: 2026-11-30", "Termin płatności: 2026-12-15",
-            "Sprzedawca: Gamma Handel Sp. z o.o.|Nabywca: Biuro Rachunkowe Alfa Sp. z o.o.", "NIP: 123-456-32-18|NIP: 526-025-02-74",
-            "Forma płatności: przelew", "Nr konta: 61 1090 1014 0000 0712 1981 2874", "Waluta: PLN",
-            "Stawka VAT   Netto   VAT   Brutto", "23%   1 000,00   230,00   1 230,00", "Razem do zapłaty: 1 230,00 PLN" };
+        static readonly string Dir = TestSupport.Dir;
 
         public OcrDocumentFormTests()
         {
@@ -45,20 +35,7 @@ namespace OcrDocs.Tests
         // Opens the form on a generated invoice and waits until the document is loaded.
         static OcrDocumentForm Open()
         {
-            string file = Path.Combine(Path.GetTempPath(), "ocrform-" + Guid.NewGuid().ToString("N") + ".png");
-            using (Bitmap bmp = new Bitmap(1600, 1200))
-            using (Graphics g = Graphics.FromImage(bmp))
-            using (Font font = new Font("DejaVu Sans", 20))
-            {
-                g.Clear(Color.White);
-                for (int i = 0; i < Invoice.Length; i++)
-                {
-                    string[] cols = Invoice[i].Split('|');
-                    for (int c = 0; c < cols.Length; c++)
-                        g.DrawString(cols[c], font, Brushes.Black, 80 + c * 720, 60 + i * 50);
-                }
-                bmp.Save(file);
-            }
+            string file = TestSupport.DrawInvoice(TestSupport.PolishInvoice);
             SourceDocument doc = new SourceDocument { Id = Guid.NewGuid().ToString(), OriginalFileName = "faktura.png" };
             doc.Pages.Add(new ImagePage { FileName = file });
             OcrDocumentForm form = new OcrDocumentForm(new List<SourceDocument> { doc });
@@ -106,22 +83,12 @@ namespace OcrDocs.Tests
         [Fact]
         public void DocumentAlreadyRegisteredAsksTheServiceWithTheOtherPartysTaxId()
         {
-            string src = Dir;
-            while (!Directory.Exists(Path.Combine(src, "stubs", "AccountingService", "data")))
-                src = Path.GetDirectoryName(src.TrimEnd('/'));
-            string data = Path.Combine(Path.GetTempPath(), "ocrform-" + Guid.NewGuid().ToString("N"));
+            string data = TestSupport.CopyServiceData();
             Directory.CreateDirectory(Path.Combine(data, "registered"));
-            File.Copy(Path.Combine(src, "stubs", "AccountingService", "data", "service.json"), Path.Combine(data, "service.json"));
             File.WriteAllText(Path.Combine(data, "registered", "1.json"), "{\"CompanyNumber\":101,\"DocumentType\":\"purchase\",\"InvoiceNo\":\"FV/12/2026\",\"Taxid\":\"1234563218\",\"IssueDate\":\"2026-12-01\"}");
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            AccountingServer server = new AccountingServer(data, port);
-            server.Start();
+            AccountingServer server = TestSupport.StartService(data);
             try
             {
-                Settings.Default.UploadServiceUrl = "http://127.0.0.1:" + port + "/";
                 LoginForm.Login = "jan";
                 LoginForm.Password = "tajne123";
                 using (OcrDocumentForm form = new OcrDocumentForm(new List<SourceDocument>()))

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using OcrDocs.AccountingService;
@@ -14,6 +12,7 @@ namespace OcrDocs.Tests
     public class StartFormsTests : IDisposable
     {
         private readonly AccountingServer server;
+        private readonly string data;
         private readonly string home = Path.Combine(Path.GetTempPath(), "ocrdocs-start-" + Guid.NewGuid().ToString("N"));
         private readonly string[] xdg = { Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), Environment.GetEnvironmentVariable("XDG_DATA_HOME") };
 
@@ -22,23 +21,9 @@ namespace OcrDocs.Tests
             // ApplicationData (saved state) and the settings file follow these under Mono.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, ".local", "share"));
-            string src = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(src, "stubs", "AccountingService", "data")))
-                src = Path.GetDirectoryName(src.TrimEnd('/'));
-            src = Path.Combine(src, "stubs", "AccountingService", "data");
-            string data = Path.Combine(home, "data");
-            foreach (string dir in Directory.GetDirectories(src, "*", SearchOption.AllDirectories))
-                Directory.CreateDirectory(dir.Replace(src, data));
-            Directory.CreateDirectory(data);
-            foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
-                File.Copy(file, file.Replace(src, data));
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            server = new AccountingServer(data, port);
-            server.Start();
-            Settings.Default.UploadServiceUrl = "http://127.0.0.1:" + port + "/";
+            Directory.CreateDirectory(home);
+            data = TestSupport.CopyServiceData();
+            server = TestSupport.StartService(data);
         }
 
         public void Dispose()
@@ -47,6 +32,7 @@ namespace OcrDocs.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", xdg[0]);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg[1]);
             Directory.Delete(home, true);
+            Directory.Delete(data, true);
         }
 
         private static T Get<T>(object o, string name)
@@ -84,7 +70,7 @@ namespace OcrDocs.Tests
         }
 
         [Fact]
-        public void SettingsForm_SavesUrlWithTrailingSlash()
+        public void SettingsFormSavesUrlWithTrailingSlash()
         {
             using (SettingsForm form = new SettingsForm())
             {
@@ -97,7 +83,7 @@ namespace OcrDocs.Tests
         }
 
         [Fact]
-        public void LoginForm_RefusesWrongPasswordThenOpensMainFormWithCompanies()
+        public void LoginFormRefusesWrongPasswordThenOpensMainFormWithCompanies()
         {
             LoginForm.Login = null;
             using (LoginForm form = new LoginForm())
@@ -120,7 +106,7 @@ namespace OcrDocs.Tests
         }
 
         [Fact]
-        public void MainForm_RefusedResumeRemovesSavedState()
+        public void MainFormRefusedResumeRemovesSavedState()
         {
             SourceDocument doc = new SourceDocument { Id = "1", OriginalFileName = "a.png" };
             SentProcessState.Create(new List<SourceDocument> { doc }, new EK_Company { number = 102, name = "Beta Transport s.c." });
@@ -132,7 +118,7 @@ namespace OcrDocs.Tests
         }
 
         [Fact]
-        public void DeleteUnusedCacheFiles_KeepsOnlySavedPages()
+        public void DeleteUnusedCacheFilesKeepsOnlySavedPages()
         {
             string cache = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "cache");
             Directory.CreateDirectory(Path.Combine(cache, "ocr-queue"));
