@@ -898,7 +898,6 @@ namespace OcrDocs
                     cmbDocumentType.SelectedIndex = fl[2] == "sale" ? 1 : 2;
                 else
                     setDocumentType();
-                haltEvents = false;
                 btnRegister.Enabled = true;
                 ValidateFormWithResult(null);
             }
