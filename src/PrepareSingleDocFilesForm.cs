@@ -132,10 +132,10 @@ namespace OcrDocs
                                     process.WaitForExit();
                                     string output = process.StandardOutput.ReadToEnd();
 
-                                    // Pages are found by the "<guid>-*.png" pattern.
-                                    // Directory.GetFiles gives no order guarantee, so page order
-                                    // follows whatever it returns.
+                                    // Pages are found by the "<guid>-*.png" pattern; their numbers
+                                    // have digits of one width, so the ordinal name order is the page order.
                                     string[] files = Directory.GetFiles(path, guid + "-*.png");
+                                    Array.Sort(files, StringComparer.Ordinal);
                                     if (files.Length == 0)
                                     {
                                         errors.Add(output);

@@ -30,11 +30,12 @@ namespace OcrDocs.Tests
         }
 
         [Fact]
-        public void PdfAndTiffFilesBecomeDocumentsOfTwoRecognisedPages()
+        public void PdfAndTiffFilesBecomeDocumentsOfRecognisedPagesInPageOrder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "multipage-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string[] pages = { Page(dir, "p1", "Strona pierwsza"), Page(dir, "p2", "Strona druga") };
+            string[] words = { "pierwsza", "druga", "trzecia", "czwarta" };
+            string[] pages = words.Select((w, i) => Page(dir, "p" + i, "Strona " + w)).ToArray();
             string tiff = Path.Combine(dir, "scan.tif");
             Run("tiffcp", $"\"{pages[0]}\" \"{pages[1]}\" \"{tiff}\"");
             File.WriteAllLines(Path.Combine(dir, "pages.txt"), pages);
@@ -45,17 +46,17 @@ namespace OcrDocs.Tests
             Assert.Equal(DialogResult.OK, form.ShowDialog());
 
             Assert.Equal(2, form.SourceDocuments.Count);
+            SourceDocument pdf = form.SourceDocuments.Single(d => d.OriginalFileName == "scan.pdf");
+            Assert.Equal(new[] { "-1.png", "-2.png", "-3.png", "-4.png" }.Select(n => pdf.Id + n), pdf.Pages.Select(p => Path.GetFileName(p.FileName)));
             foreach (SourceDocument doc in form.SourceDocuments)
             {
-                Assert.Equal(2, doc.Pages.Count);
-                var words = doc.Pages.SelectMany(p =>
+                Assert.Equal(doc == pdf ? 4 : 2, doc.Pages.Count);
+                for (int i = 0; i < doc.Pages.Count; i++)
                 {
                     OcrDocument ocr = new OcrDocument();
-                    ocr.Load(p.FileName);
-                    return ocr.GetAllStrings().Select(s => s.Content);
-                }).ToList();
-                Assert.Contains("pierwsza", words);
-                Assert.Contains("druga", words);
+                    ocr.Load(doc.Pages[i].FileName);
+                    Assert.Contains(words[i], ocr.GetAllStrings().Select(s => s.Content));
+                }
             }
         }
     }
