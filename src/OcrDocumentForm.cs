@@ -828,14 +828,7 @@ namespace OcrDocs
             ShowLoadingInfo("Rozpoznawanie dokumentu...");
             try
             {
-                OcrDocument ocrDoc;
-                if (!restDocsQueue.TryGetValue(doc.Id, out ocrDoc))
-                {
-                    ocrDoc = new OcrDocument();
-                    foreach (ImagePage page in doc.Pages)
-                        ocrDoc.Load(page.FileName);
-                    restDocsQueue[doc.Id] = ocrDoc;
-                }
+                OcrDocument ocrDoc = restDocsQueue.GetOrAdd(doc.Id, id => Recognise(doc));
                 if (restProcessDocsThread == null)
                 {
                     restProcessDocsThread = new Thread(RestProcessDocs);
@@ -937,19 +930,26 @@ namespace OcrDocs
             foreach (SourceDocument doc in (List<SourceDocument>)docs)
             {
                 if (restProcessesDocAbort) return;
-                if (restDocsQueue.ContainsKey(doc.Id)) continue;
                 try
                 {
-                    OcrDocument ocrDoc = new OcrDocument();
-                    foreach (ImagePage page in doc.Pages)
-                        ocrDoc.Load(page.FileName);
-                    restDocsQueue[doc.Id] = ocrDoc;
+                    restDocsQueue.GetOrAdd(doc.Id, id => Recognise(doc));
                 }
                 catch (Exception)
                 {
                     // The form recognises the document itself when it opens it and reports the error.
                 }
             }
+        }
+
+        /// <summary>
+        /// Recognises every page of the document.
+        /// </summary>
+        private static OcrDocument Recognise(SourceDocument doc)
+        {
+            OcrDocument ocrDoc = new OcrDocument();
+            foreach (ImagePage page in doc.Pages)
+                ocrDoc.Load(page.FileName);
+            return ocrDoc;
         }
 
         private void ShowPage()
