@@ -35,11 +35,15 @@ namespace OcrDocs
             // Save the bitmap as a JPEG file with the requested quality level.
             EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, quality);
             myEncoderParameters.Param[0] = myEncoderParameter;
-            // Saving can throw before the dispose below, which then leaves the image and input
-            // file held.
-            thumb.Save(outputFileName, jpgEncoder, myEncoderParameters);
-
-            thumb.Dispose();
+            // The image is released even when saving throws.
+            try
+            {
+                thumb.Save(outputFileName, jpgEncoder, myEncoderParameters);
+            }
+            finally
+            {
+                thumb.Dispose();
+            }
         }
 
         /// <summary>

@@ -41,10 +41,10 @@ namespace OcrDocs
 							// reads can be merged.
 							tiffImage.Save(tiffImageStream, System.Drawing.Imaging.ImageFormat.Tiff);
 							// The first page becomes the frame every later page is appended to, so
-							// it must outlive its source stream and is kept as the returned image.
+							// it outlives this stream and is read from a copy of its bytes.
 							if (i == 0)
 							{
-								img = Image.FromStream(tiffImageStream);
+								img = Image.FromStream(new MemoryStream(tiffImageStream.ToArray()));
 								img = SaveImages(tiffCodec, outputStream, img, null);
 							}
 							else
@@ -57,8 +57,13 @@ namespace OcrDocs
 						}
 					}
 				}
-				// Read only after every page is added, since the TIFF bytes are complete only
+				// The multi-frame save is closed with a flush; the TIFF bytes are complete only
 				// then.
+				using (EncoderParameters flushParameters = new EncoderParameters(1))
+				{
+					flushParameters.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.Flush);
+					img.SaveAdd(flushParameters);
+				}
 				imageByteArray = outputStream.ToArray();
 			}
 
@@ -141,6 +146,7 @@ namespace OcrDocs
 					outFilez.Add(outFile);
 				}
 			}
+			inputImage.Dispose();
 
 			return outFilez;
 		}

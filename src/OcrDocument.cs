@@ -78,7 +78,7 @@ namespace OcrDocs
                                 {
                                     ocrString.IsSpace = false;
                                     ocrString.Content = node5.Attributes.GetNamedItem("CONTENT").Value;
-                                    ocrString.Wc = Convert.ToDouble(node5.Attributes.GetNamedItem("WC").Value.Replace(".", ","));
+                                    ocrString.Wc = Convert.ToDouble(node5.Attributes.GetNamedItem("WC").Value, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {

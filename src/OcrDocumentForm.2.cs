@@ -690,6 +690,7 @@ namespace OcrDocs
                         {
                             var err = GetHttpError(x2);
                             Cursor = Cursors.Arrow;
+                            btnRegister.Enabled = true;
                             HideLoadingInfo();
                             MessageBox.Show(string.IsNullOrEmpty(err) ? x2.Message : err, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;

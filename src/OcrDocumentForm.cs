@@ -480,7 +480,10 @@ namespace OcrDocs
 
                 ImageScaleFactor sf = getScaleFactor();
                 if (sf == null)
+                {
+                    this.Cursor = Cursors.Arrow;
                     return;
+                }
 
                 // Control coordinates are mapped back to image pixels: first the offset of the
                 // centred image is removed, then the value is multiplied by the inverse scale. For
@@ -574,6 +577,7 @@ namespace OcrDocs
                     }
                     // A left click only changes the selection. The context menu is built for right
                     // clicks alone.
+                    this.Cursor = Cursors.Arrow;
                     return;
                 }
 

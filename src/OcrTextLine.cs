@@ -130,8 +130,9 @@ namespace OcrDocs
         {
             List<OcrExtractedData> ret = new List<OcrExtractedData>();
             int i = 0;
-            // Amount mode indexes Strings[0] before any check, so it needs at least one string.
-            if (dataType == OcrExtractedDataTypes.Amount)
+            // Amount mode indexes Strings[0] before any check, so a line without strings takes the
+            // other branch, which finds nothing in it.
+            if (dataType == OcrExtractedDataTypes.Amount && Strings.Count > 0)
             {
                 do
                 {

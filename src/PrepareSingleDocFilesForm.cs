@@ -131,6 +131,7 @@ namespace OcrDocs
                                     // output could fill the pipe and block it.
                                     process.WaitForExit();
                                     string output = process.StandardOutput.ReadToEnd();
+                                    process.Dispose();
 
                                     // Pages are found by the "<guid>-*.png" pattern; their numbers
                                     // have digits of one width, so the ordinal name order is the page order.
@@ -139,9 +140,8 @@ namespace OcrDocs
                                     if (files.Length == 0)
                                     {
                                         errors.Add(output);
-                                        // return leaves this worker's whole lambda, so the rest of
-                                        // its bucket is skipped and its results slot stays null.
-                                        return;
+                                        // Only this file is left out; the rest of the bucket goes on.
+                                        continue;
                                     }
                                     int pageIndex = 0;
                                     foreach (string fileName_ in files)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -58,6 +59,17 @@ namespace OcrDocs.Tests
                     Assert.Contains(words[i], ocr.GetAllStrings().Select(s => s.Content));
                 }
             }
+
+            // A PDF that gives no pages is reported and left out; the files dealt to its worker after
+            // it still become documents.
+            string broken = Path.Combine(dir, "uszkodzony.pdf");
+            File.WriteAllText(broken, "to nie jest PDF");
+            List<string> messages = new List<string>();
+            form = new PrepareSingleDocFilesForm(new[] { broken }.Concat(Enumerable.Repeat(tiff, Environment.ProcessorCount)).ToArray());
+            using (TestSupport.AnswerMessageBoxes(DialogResult.OK, messages))
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+            Assert.Single(messages);
+            Assert.Equal(Environment.ProcessorCount, form.SourceDocuments.Count);
         }
     }
 }

@@ -87,6 +87,7 @@ namespace OcrDocs.Tests
             Assert.Null(s.TryGetDate(null));
             Assert.Equal("61 1090 1014 0000 0712 1981 2874", s.TryGetBankAccount("Nr konta: 61 1090 1014 0000 0712 1981 2874"));
             Assert.Null(s.TryGetBankAccount("Waluta: PLN"));
+            Assert.Empty(new OcrTextLine(0).Extract(OcrExtractedDataTypes.Amount));
         }
 
         [Theory]

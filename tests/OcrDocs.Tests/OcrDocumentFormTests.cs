@@ -33,10 +33,10 @@ namespace OcrDocs.Tests
         }
 
         // Opens the form on a generated invoice and waits until the document is loaded.
-        static OcrDocumentForm Open()
+        static OcrDocumentForm Open(string name = "faktura.png")
         {
             string file = TestSupport.DrawInvoice(TestSupport.PolishInvoice);
-            SourceDocument doc = new SourceDocument { Id = Guid.NewGuid().ToString(), OriginalFileName = "faktura.png" };
+            SourceDocument doc = new SourceDocument { Id = Guid.NewGuid().ToString(), OriginalFileName = name };
             doc.Pages.Add(new ImagePage { FileName = file });
             OcrDocumentForm form = new OcrDocumentForm(new List<SourceDocument> { doc });
             form.Show();
@@ -171,6 +171,42 @@ namespace OcrDocs.Tests
                 Assert.Equal(2, dt.Rows.Count);
                 Assert.Equal("8", dt.Rows[1]["TaxRate"]);
                 Assert.Equal(OcrFields.TaxRate, result.Amounts["8"][0].FieldType);
+
+                PictureBox scan = Get<PictureBox>(form, "pbScan");
+                Call(form, "pbScan_MouseClick", scan, new MouseEventArgs(MouseButtons.Left, 1, scan.Width / 2, scan.Height / 2, 0));
+                Assert.NotEqual(Cursors.WaitCursor, form.Cursor);
+            }
+        }
+
+        [Fact]
+        public void DeletingAQueuedDocumentRemovesItFromTheServiceQueueAndKeepsItWhileTheServiceIsDown()
+        {
+            string data = TestSupport.CopyServiceData();
+            LoginForm.Login = "jan";
+            LoginForm.Password = "tajne123";
+            TestSupport.StartService(data).Stop();
+            List<string> messages = new List<string>();
+            AccountingServer server = null;
+            try
+            {
+                using (OcrDocumentForm form = Open("queue_ocr_purchase_3_3.png"))
+                using (TestSupport.AnswerMessageBoxes(DialogResult.Yes, messages))
+                {
+                    Call(form, "btnDelete_Click", form, EventArgs.Empty);
+                    Assert.Equal(2, messages.Count);
+                    Assert.Single(Get<List<SourceDocument>>(form, "sourceDocuments"));
+                    Assert.True(Get<Button>(form, "btnRegister").Enabled);
+
+                    server = TestSupport.StartService(data);
+                    Call(form, "btnDelete_Click", form, EventArgs.Empty);
+                    Assert.Empty(Get<List<SourceDocument>>(form, "sourceDocuments"));
+                    Assert.DoesNotMatch("\"DocumentID\":\\s*3\\b", File.ReadAllText(Path.Combine(data, "service.json")));
+                }
+            }
+            finally
+            {
+                server?.Stop();
+                Directory.Delete(data, true);
             }
         }
     }

@@ -50,23 +50,10 @@ namespace OcrDocs.Tests
         /// </summary>
         private static string CallAnswering(object o, string name, DialogResult answer)
         {
-            string text = null;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        timer.Stop();
-                        text = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                        f.DialogResult = answer;
-                        return;
-                    }
-            };
-            timer.Start();
-            Call(o, name);
-            timer.Dispose();
-            return text;
+            List<string> texts = new List<string>();
+            using (TestSupport.AnswerMessageBoxes(answer, texts))
+                Call(o, name);
+            return texts.Count > 0 ? texts[0] : null;
         }
 
         [Fact]

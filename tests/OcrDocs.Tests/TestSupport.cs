@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using OcrDocs.AccountingService;
 using OcrDocs.Properties;
 
@@ -74,6 +77,26 @@ namespace OcrDocs.Tests
             server.Start();
             Settings.Default.UploadServiceUrl = "http://127.0.0.1:" + port + "/";
             return server;
+        }
+
+        /// <summary>
+        /// Until disposed, answers each message box the program shows and adds its text to texts.
+        /// </summary>
+        public static Timer AnswerMessageBoxes(DialogResult answer, List<string> texts)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
+                    {
+                        texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.DialogResult = answer;
+                        return;
+                    }
+            };
+            timer.Start();
+            return timer;
         }
     }
 }
