@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Xml;
 
 namespace OcrDocs {
-    public class OcrConfigIssueDate {
+    public class OcrConfigPaymentDate {
         /// <summary>
         /// Color for visual representation
         /// </summary>
@@ -20,20 +20,18 @@ namespace OcrDocs {
         public List<OcrConfigDataTerms> FindDateNear { get; set; }
 
         /// <summary>
-        /// Requires find-in-line, find-date-near and a color attribute; error messages name the
-        /// issue-date path.
+        /// Same layout as the issue date: find-in-line, find-date-near and a color attribute are all required.
         /// </summary>
-        public OcrConfigIssueDate(XmlNode node) {
+        public OcrConfigPaymentDate(XmlNode node) {
             XmlNode item = node.SelectSingleNode("find-in-line");
-            if (item == null) throw new System.Exception("Brak definicji węzła 'issue-date/find-in-line'");
+            if (item == null) throw new System.Exception("Brak definicji węzła 'payment-date/find-in-line'");
             this.FindInLine = new OcrConfigFindInLine(item);
 
             item = node.SelectSingleNode("find-date-near");
-            if (item == null) throw new System.Exception("Brak definicji węzła 'issue-date/find-date-near'");
+            if (item == null) throw new System.Exception("Brak definicji węzła 'payment-date/find-date-near'");
             this.FindDateNear = new List<OcrConfigDataTerms>();
-            // Each child of find-date-near is one group of terms, built in document order.
-            foreach (XmlNode terms in item.ChildNodes) {
-                FindDateNear.Add(new OcrConfigDataTerms(terms));
+            foreach (XmlNode child in item.ChildNodes) {
+                FindDateNear.Add(new OcrConfigDataTerms(child));
             }
 
             // Odczytanie koloru prezentacji.
