@@ -96,7 +96,7 @@ namespace OcrDocs
         private void btnDownloadQueue_Click(object sender, EventArgs e)
         {
             DialogResult result;
-            using (DownloagOcrQueueForm form = new DownloagOcrQueueForm())
+            using (DownloadOcrQueueForm form = new DownloadOcrQueueForm())
             {
                 result = form.ShowDialog(this);
             }

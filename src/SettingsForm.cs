@@ -20,7 +20,7 @@ namespace OcrDocs
         }
 
         /// <summary>
-        /// The URL is stored with a trailing slash, because DownloagOcrQueueForm joins the call
+        /// The URL is stored with a trailing slash, because DownloadOcrQueueForm joins the call
         /// name straight onto it.
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)

@@ -11,20 +11,20 @@ namespace OcrDocs
   /// Modal dialog that downloads the OCR queue. It closes with Ignore when the queue is empty, OK
   /// when every file is saved, and Abort on the first error.
   /// </summary>
-  public class DownloagOcrQueueForm : Form
+  public class DownloadOcrQueueForm : Form
   {
     private PictureBox pictureBox1;
     private Label lbProgress;
     private ProgressBar progressBar1;
-    private System.ComponentModel.IContainer components = (System.ComponentModel.IContainer) null;
+    private System.ComponentModel.IContainer components = null;
     private ProgressBar progressBar2;
 
-    public DownloagOcrQueueForm()
+    public DownloadOcrQueueForm()
     {
       this.InitializeComponent();
     }
 
-    private void DownloagOcrQueueForm_Shown(object sender, EventArgs e)
+    private void DownloadOcrQueueForm_Shown(object sender, EventArgs e)
     {
       // All work runs on the UI thread, so DoEvents lets the dialog paint before the blocking
       // calls start.
@@ -32,40 +32,40 @@ namespace OcrDocs
       try
       {
         Assembly executingAssembly = Assembly.GetExecutingAssembly();
-        string str1 = executingAssembly.GetName().Version.ToString();
-        string str2 = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "cache", "ocr-queue");
-        if (!Directory.Exists(str2))
-          Directory.CreateDirectory(str2);
-        this.lbProgress.Text = string.Format("Pobieram kolejkę ocr...");
+        string appVersion = executingAssembly.GetName().Version.ToString();
+        string queuePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "cache", "ocr-queue");
+        if (!Directory.Exists(queuePath))
+          Directory.CreateDirectory(queuePath);
+        this.lbProgress.Text = "Pobieram kolejkę ocr...";
         Application.DoEvents();
         JsonService jsonService = new JsonService(Properties.Settings.Default.UploadServiceUrl, LoginForm.Login, LoginForm.Password, Properties.Settings.Default.UploadServiceUseTls13);
-        string str3 = jsonService.Call("queue?CompanyNumber=" + MainForm.Company.number.ToString(), "", false);
+        string queueJson = jsonService.Call("queue?CompanyNumber=" + MainForm.Company.number.ToString(), "", false);
         // A reply that is not JSON is treated as error text and goes to the catch block.
-        if (jsonService.IsJsonString(str3))
+        if (jsonService.IsJsonString(queueJson))
         {
-          List<EK_OcrQueue> ofEkOcrQueue = jsonService.Deserialise<List<EK_OcrQueue>>(str3);
+          List<EK_OcrQueue> queue = jsonService.Deserialise<List<EK_OcrQueue>>(queueJson);
           // An empty queue closes the dialog without creating any file.
-          if (ofEkOcrQueue.Count == 0)
+          if (queue.Count == 0)
           {
             this.DialogResult = DialogResult.Ignore;
           }
           else
           {
-            this.progressBar1.Maximum = ofEkOcrQueue.Count;
-            int num = 1;
-            foreach (EK_OcrQueue ekOcrQueue in ofEkOcrQueue)
+            this.progressBar1.Maximum = queue.Count;
+            int documentNumber = 1;
+            foreach (EK_OcrQueue queueItem in queue)
             {
               // The counter starts at 1, so the bar marks the file in progress. With 3 documents
               // it shows 1, 2, then 3 of Maximum 3.
-              this.progressBar1.Value = num;
-              this.lbProgress.Text = string.Format("Pobieram dokument {0} z {1}", (object) num, (object) ofEkOcrQueue.Count);
+              this.progressBar1.Value = documentNumber;
+              this.lbProgress.Text = string.Format("Pobieram dokument {0} z {1}", documentNumber, queue.Count);
               Application.DoEvents();
-              System.Net.WebRequest webRequest = System.Net.WebRequest.Create(Properties.Settings.Default.UploadServiceUrl + "queue-get-file?DocumentID=" + ekOcrQueue.DocumentID.ToString());
+              System.Net.WebRequest webRequest = System.Net.WebRequest.Create(Properties.Settings.Default.UploadServiceUrl + "queue-get-file?DocumentID=" + queueItem.DocumentID.ToString());
               webRequest.Method = "GET";
               // Basic auth sends "login:password" as UTF-8, encoded in Base64.
-              string base64String = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(string.Format("{0}:{1}", (object) LoginForm.Login, (object) LoginForm.Password)));
+              string base64String = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(string.Format("{0}:{1}", LoginForm.Login, LoginForm.Password)));
               webRequest.Headers.Add(System.Net.HttpRequestHeader.Authorization, "Basic " + base64String);
-              webRequest.Headers.Add("OcrDocsVersion", str1);
+              webRequest.Headers.Add("OcrDocsVersion", appVersion);
               System.Net.WebResponse response = webRequest.GetResponse();
               // GetResponse throws for error statuses. This also rejects successful codes other
               // than 200.
@@ -78,16 +78,16 @@ namespace OcrDocs
               // The bar's Value is set to the running byte count, and ProgressBar requires that
               // Value never exceeds this Maximum.
               this.progressBar2.Maximum = Convert.ToInt32(response.Headers["FileSize"]);
-              int num1 = 0;
+              int bytesRead = 0;
               using (Stream responseStream = response.GetResponseStream())
               {
                 // A missing VehicleID becomes "0". For example, type A, ID 15 and no vehicle give
                 // queue_ocr_A_15_0.pdf.
-                string fileName = string.Format("queue_ocr_{0}_{1}_{2}.pdf", (object) ekOcrQueue.DocumentType, (object) ekOcrQueue.DocumentID, string.IsNullOrEmpty(ekOcrQueue.VehicleID) ? (object) "0" : (object) ekOcrQueue.VehicleID);
-                string filePath = Path.GetFullPath(Path.Combine(str2, fileName));
+                string fileName = string.Format("queue_ocr_{0}_{1}_{2}.pdf", queueItem.DocumentType, queueItem.DocumentID, string.IsNullOrEmpty(queueItem.VehicleID) ? "0" : queueItem.VehicleID);
+                string filePath = Path.GetFullPath(Path.Combine(queuePath, fileName));
                 // The file must land directly in the cache folder. Separators or ".." in the queue
                 // fields would move it elsewhere, so the download stops instead.
-                if (!string.Equals(Path.GetDirectoryName(filePath), Path.GetFullPath(str2), StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals(Path.GetDirectoryName(filePath), Path.GetFullPath(queuePath), StringComparison.OrdinalIgnoreCase))
                 {
                   response.Close();
                   throw new Exception("Nieprawidłowa nazwa pliku: " + fileName);
@@ -101,18 +101,18 @@ namespace OcrDocs
                   do
                   {
                     // Read may return fewer than 4096 bytes. Only 0 means the end of the stream.
-                    count = responseStream.Read(buffer, 0, 4096);
+                    count = responseStream.Read(buffer, 0, buffer.Length);
                     if (count > 0)
                       fileStream.Write(buffer, 0, count);
-                    num1 += count;
-                    this.progressBar2.Value = num1;
+                    bytesRead += count;
+                    this.progressBar2.Value = bytesRead;
                     Application.DoEvents();
                   }
                   while (count != 0);
                   fileStream.Close();
                 }
               }
-              ++num;
+              ++documentNumber;
               response.Close();
               Thread.Sleep(50);
             }
@@ -122,7 +122,7 @@ namespace OcrDocs
           }
         }
         else
-          throw new Exception("Nieokreślony błąd: " + str3);
+          throw new Exception("Nieokreślony błąd: " + queueJson);
       }
       catch (Exception ex)
       {
@@ -168,7 +168,7 @@ namespace OcrDocs
       this.progressBar2.Step = 1;
       this.progressBar2.Style = ProgressBarStyle.Continuous;
       this.progressBar2.TabIndex = 6;
-      this.pictureBox1.Image = (System.Drawing.Image) Properties.Resources.Download_32x32;
+      this.pictureBox1.Image = Properties.Resources.Download_32x32;
       this.pictureBox1.Location = new System.Drawing.Point(12, 12);
       this.pictureBox1.Name = "pictureBox1";
       this.pictureBox1.Size = new System.Drawing.Size(39, 34);
@@ -178,15 +178,15 @@ namespace OcrDocs
       this.AutoScaleMode = AutoScaleMode.Font;
       this.ClientSize = new System.Drawing.Size(413, 116);
       this.ControlBox = false;
-      this.Controls.Add((Control) this.progressBar2);
-      this.Controls.Add((Control) this.pictureBox1);
-      this.Controls.Add((Control) this.lbProgress);
-      this.Controls.Add((Control) this.progressBar1);
+      this.Controls.Add(this.progressBar2);
+      this.Controls.Add(this.pictureBox1);
+      this.Controls.Add(this.lbProgress);
+      this.Controls.Add(this.progressBar1);
       this.FormBorderStyle = FormBorderStyle.FixedDialog;
-      this.Name = nameof (DownloagOcrQueueForm);
+      this.Name = nameof (DownloadOcrQueueForm);
       this.StartPosition = FormStartPosition.CenterParent;
       this.Text = "Pobieram kolejkę dokumentów OCR";
-      this.Shown += new EventHandler(this.DownloagOcrQueueForm_Shown);
+      this.Shown += new EventHandler(this.DownloadOcrQueueForm_Shown);
       ((System.ComponentModel.ISupportInitialize) this.pictureBox1).EndInit();
       this.ResumeLayout(false);
       this.PerformLayout();
