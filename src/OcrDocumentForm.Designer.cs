@@ -36,7 +36,7 @@ namespace OcrDocs
             this.btnPrevPage = new System.Windows.Forms.Button();
             this.btnNextPage = new System.Windows.Forms.Button();
             this.trackBar1 = new System.Windows.Forms.TrackBar();
-            this.txtDetectedLang = new System.Windows.Forms.Button();
+            this.btnDetectedLang = new System.Windows.Forms.Button();
             this.llOriginalFileName = new System.Windows.Forms.LinkLabel();
             this.lbLoading = new System.Windows.Forms.Label();
             this.plScrollBox = new DevExpress.XtraEditors.XtraScrollableControl();
@@ -44,7 +44,7 @@ namespace OcrDocs
             this.txtValidationResult = new System.Windows.Forms.TextBox();
             this.panel1 = new System.Windows.Forms.Panel();
             this.label15 = new System.Windows.Forms.Label();
-            this.txtCompanyName = new System.Windows.Forms.Label();
+            this.lbCompanyName = new System.Windows.Forms.Label();
             this.label13 = new System.Windows.Forms.Label();
             this.cmbDocumentType = new System.Windows.Forms.ComboBox();
             this.btnCheckDoc = new System.Windows.Forms.Button();
@@ -57,25 +57,25 @@ namespace OcrDocs
             this.label3 = new System.Windows.Forms.Label();
             this.txtIssueDate = new System.Windows.Forms.MaskedTextBox();
             this.btnSetIssueDate = new System.Windows.Forms.Button();
-            this.btnSetIssue1 = new System.Windows.Forms.Button();
+            this.btnIssueDateFromSaleDate = new System.Windows.Forms.Button();
             this.label4 = new System.Windows.Forms.Label();
             this.txtSaleDate = new System.Windows.Forms.MaskedTextBox();
             this.btnSetSaleDate = new System.Windows.Forms.Button();
-            this.btnSetSaleDate1 = new System.Windows.Forms.Button();
+            this.btnSaleDateFromIssueDate = new System.Windows.Forms.Button();
             this.label5 = new System.Windows.Forms.Label();
             this.txtPaymentTerm = new System.Windows.Forms.MaskedTextBox();
-            this.btnSetPayemntTerm = new System.Windows.Forms.Button();
+            this.btnSetPaymentTerm = new System.Windows.Forms.Button();
             this.txtPaymentTermAddDays = new System.Windows.Forms.NumericUpDown();
-            this.btnSetPaymentTerm1 = new System.Windows.Forms.Button();
+            this.btnPaymentTermFromIssueDate = new System.Windows.Forms.Button();
             this.label17 = new System.Windows.Forms.Label();
             this.txtReceiptDate = new System.Windows.Forms.MaskedTextBox();
             this.btnSetReceiptDate = new System.Windows.Forms.Button();
-            this.btnSetReceiptDate1 = new System.Windows.Forms.Button();
+            this.btnReceiptDateFromIssueDate = new System.Windows.Forms.Button();
             this.label14 = new System.Windows.Forms.Label();
             this.txtPaymentName = new System.Windows.Forms.TextBox();
             this.btnPmTransfer = new System.Windows.Forms.Button();
             this.btnPmCash = new System.Windows.Forms.Button();
-            this.btnPmCrediCard = new System.Windows.Forms.Button();
+            this.btnPmCreditCard = new System.Windows.Forms.Button();
             this.label6 = new System.Windows.Forms.Label();
             this.txtBankAccountNo = new System.Windows.Forms.MaskedTextBox();
             this.cbxPL_IBAN = new System.Windows.Forms.CheckBox();
@@ -92,10 +92,10 @@ namespace OcrDocs
             this.cmbVehiclePlate = new System.Windows.Forms.ComboBox();
             this.label10 = new System.Windows.Forms.Label();
             this.txtComments = new System.Windows.Forms.TextBox();
-            this.btnAddTaxRage23 = new System.Windows.Forms.Button();
-            this.btnAddTaxRage8 = new System.Windows.Forms.Button();
-            this.btnAddTaxRage5 = new System.Windows.Forms.Button();
-            this.btnReversAmountsSign = new System.Windows.Forms.Button();
+            this.btnAddTaxRate23 = new System.Windows.Forms.Button();
+            this.btnAddTaxRate8 = new System.Windows.Forms.Button();
+            this.btnAddTaxRate5 = new System.Windows.Forms.Button();
+            this.btnReverseAmountsSign = new System.Windows.Forms.Button();
             this.dgAmounts = new System.Windows.Forms.DataGridView();
             this.TaxRate = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Netto = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -110,7 +110,7 @@ namespace OcrDocs
             this.cmsImage = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.cmsGrid = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.miAddTaxRate = new System.Windows.Forms.ToolStripMenuItem();
-            this.miCleatTaxRateAmounts = new System.Windows.Forms.ToolStripMenuItem();
+            this.miClearTaxRateAmounts = new System.Windows.Forms.ToolStripMenuItem();
             this.miDeleteTaxRate = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
             this.miCalcFromBrutto = new System.Windows.Forms.ToolStripMenuItem();
@@ -184,13 +184,13 @@ namespace OcrDocs
             this.trackBar1.Value = 100;
             this.trackBar1.ValueChanged += new System.EventHandler(this.trackBar1_ValueChanged);
             // 
-            // txtDetectedLang
+            // btnDetectedLang
             // 
-            this.txtDetectedLang.Location = new System.Drawing.Point(435, 8);
-            this.txtDetectedLang.Name = "txtDetectedLang";
-            this.txtDetectedLang.Size = new System.Drawing.Size(90, 23);
-            this.txtDetectedLang.Text = "Język";
-            this.txtDetectedLang.Click += new System.EventHandler(this.btnChangeLanguage_Click);
+            this.btnDetectedLang.Location = new System.Drawing.Point(435, 8);
+            this.btnDetectedLang.Name = "btnDetectedLang";
+            this.btnDetectedLang.Size = new System.Drawing.Size(90, 23);
+            this.btnDetectedLang.Text = "Język";
+            this.btnDetectedLang.Click += new System.EventHandler(this.btnChangeLanguage_Click);
             // 
             // llOriginalFileName
             // 
@@ -254,7 +254,7 @@ namespace OcrDocs
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panel1.AutoScroll = true;
             this.panel1.Controls.Add(this.label15);
-            this.panel1.Controls.Add(this.txtCompanyName);
+            this.panel1.Controls.Add(this.lbCompanyName);
             this.panel1.Controls.Add(this.label13);
             this.panel1.Controls.Add(this.cmbDocumentType);
             this.panel1.Controls.Add(this.btnCheckDoc);
@@ -267,25 +267,25 @@ namespace OcrDocs
             this.panel1.Controls.Add(this.label3);
             this.panel1.Controls.Add(this.txtIssueDate);
             this.panel1.Controls.Add(this.btnSetIssueDate);
-            this.panel1.Controls.Add(this.btnSetIssue1);
+            this.panel1.Controls.Add(this.btnIssueDateFromSaleDate);
             this.panel1.Controls.Add(this.label4);
             this.panel1.Controls.Add(this.txtSaleDate);
             this.panel1.Controls.Add(this.btnSetSaleDate);
-            this.panel1.Controls.Add(this.btnSetSaleDate1);
+            this.panel1.Controls.Add(this.btnSaleDateFromIssueDate);
             this.panel1.Controls.Add(this.label5);
             this.panel1.Controls.Add(this.txtPaymentTerm);
-            this.panel1.Controls.Add(this.btnSetPayemntTerm);
+            this.panel1.Controls.Add(this.btnSetPaymentTerm);
             this.panel1.Controls.Add(this.txtPaymentTermAddDays);
-            this.panel1.Controls.Add(this.btnSetPaymentTerm1);
+            this.panel1.Controls.Add(this.btnPaymentTermFromIssueDate);
             this.panel1.Controls.Add(this.label17);
             this.panel1.Controls.Add(this.txtReceiptDate);
             this.panel1.Controls.Add(this.btnSetReceiptDate);
-            this.panel1.Controls.Add(this.btnSetReceiptDate1);
+            this.panel1.Controls.Add(this.btnReceiptDateFromIssueDate);
             this.panel1.Controls.Add(this.label14);
             this.panel1.Controls.Add(this.txtPaymentName);
             this.panel1.Controls.Add(this.btnPmTransfer);
             this.panel1.Controls.Add(this.btnPmCash);
-            this.panel1.Controls.Add(this.btnPmCrediCard);
+            this.panel1.Controls.Add(this.btnPmCreditCard);
             this.panel1.Controls.Add(this.label6);
             this.panel1.Controls.Add(this.txtBankAccountNo);
             this.panel1.Controls.Add(this.cbxPL_IBAN);
@@ -302,10 +302,10 @@ namespace OcrDocs
             this.panel1.Controls.Add(this.cmbVehiclePlate);
             this.panel1.Controls.Add(this.label10);
             this.panel1.Controls.Add(this.txtComments);
-            this.panel1.Controls.Add(this.btnAddTaxRage23);
-            this.panel1.Controls.Add(this.btnAddTaxRage8);
-            this.panel1.Controls.Add(this.btnAddTaxRage5);
-            this.panel1.Controls.Add(this.btnReversAmountsSign);
+            this.panel1.Controls.Add(this.btnAddTaxRate23);
+            this.panel1.Controls.Add(this.btnAddTaxRate8);
+            this.panel1.Controls.Add(this.btnAddTaxRate5);
+            this.panel1.Controls.Add(this.btnReverseAmountsSign);
             this.panel1.Controls.Add(this.dgAmounts);
             this.panel1.Controls.Add(this.label11);
             this.panel1.Controls.Add(this.txtTotalNetto);
@@ -324,12 +324,12 @@ namespace OcrDocs
             this.label15.Name = "label15";
             this.label15.Text = "Firma:";
             // 
-            // txtCompanyName
+            // lbCompanyName
             // 
-            this.txtCompanyName.AutoSize = true;
-            this.txtCompanyName.Location = new System.Drawing.Point(120, 6);
-            this.txtCompanyName.Name = "txtCompanyName";
-            this.txtCompanyName.Text = "";
+            this.lbCompanyName.AutoSize = true;
+            this.lbCompanyName.Location = new System.Drawing.Point(120, 6);
+            this.lbCompanyName.Name = "lbCompanyName";
+            this.lbCompanyName.Text = "";
             // 
             // label13
             // 
@@ -423,13 +423,13 @@ namespace OcrDocs
             this.btnSetIssueDate.Text = "...";
             this.btnSetIssueDate.Click += new System.EventHandler(this.btnSetIssueDate_Click);
             // 
-            // btnSetIssue1
+            // btnIssueDateFromSaleDate
             // 
-            this.btnSetIssue1.Location = new System.Drawing.Point(240, 128);
-            this.btnSetIssue1.Name = "btnSetIssue1";
-            this.btnSetIssue1.Size = new System.Drawing.Size(150, 23);
-            this.btnSetIssue1.Text = "= data sprzedaży";
-            this.btnSetIssue1.Click += new System.EventHandler(this.btnSetIssue_Click);
+            this.btnIssueDateFromSaleDate.Location = new System.Drawing.Point(240, 128);
+            this.btnIssueDateFromSaleDate.Name = "btnIssueDateFromSaleDate";
+            this.btnIssueDateFromSaleDate.Size = new System.Drawing.Size(150, 23);
+            this.btnIssueDateFromSaleDate.Text = "= data sprzedaży";
+            this.btnIssueDateFromSaleDate.Click += new System.EventHandler(this.btnIssueDateFromSaleDate_Click);
             // 
             // label4
             // 
@@ -452,15 +452,15 @@ namespace OcrDocs
             this.btnSetSaleDate.Name = "btnSetSaleDate";
             this.btnSetSaleDate.Size = new System.Drawing.Size(30, 23);
             this.btnSetSaleDate.Text = "...";
-            this.btnSetSaleDate.Click += new System.EventHandler(this.btnSetSaleDate_Click_1);
+            this.btnSetSaleDate.Click += new System.EventHandler(this.btnSetSaleDate_Click);
             // 
-            // btnSetSaleDate1
+            // btnSaleDateFromIssueDate
             // 
-            this.btnSetSaleDate1.Location = new System.Drawing.Point(240, 154);
-            this.btnSetSaleDate1.Name = "btnSetSaleDate1";
-            this.btnSetSaleDate1.Size = new System.Drawing.Size(150, 23);
-            this.btnSetSaleDate1.Text = "= data wystawienia";
-            this.btnSetSaleDate1.Click += new System.EventHandler(this.btnSetSaleDate_Click);
+            this.btnSaleDateFromIssueDate.Location = new System.Drawing.Point(240, 154);
+            this.btnSaleDateFromIssueDate.Name = "btnSaleDateFromIssueDate";
+            this.btnSaleDateFromIssueDate.Size = new System.Drawing.Size(150, 23);
+            this.btnSaleDateFromIssueDate.Text = "= data wystawienia";
+            this.btnSaleDateFromIssueDate.Click += new System.EventHandler(this.btnSaleDateFromIssueDate_Click);
             // 
             // label5
             // 
@@ -477,13 +477,13 @@ namespace OcrDocs
             this.txtPaymentTerm.Size = new System.Drawing.Size(80, 20);
             this.txtPaymentTerm.TextChanged += new System.EventHandler(this.txt_TextChanged);
             // 
-            // btnSetPayemntTerm
+            // btnSetPaymentTerm
             // 
-            this.btnSetPayemntTerm.Location = new System.Drawing.Point(205, 180);
-            this.btnSetPayemntTerm.Name = "btnSetPayemntTerm";
-            this.btnSetPayemntTerm.Size = new System.Drawing.Size(30, 23);
-            this.btnSetPayemntTerm.Text = "...";
-            this.btnSetPayemntTerm.Click += new System.EventHandler(this.btnSetPayemntTerm_Click);
+            this.btnSetPaymentTerm.Location = new System.Drawing.Point(205, 180);
+            this.btnSetPaymentTerm.Name = "btnSetPaymentTerm";
+            this.btnSetPaymentTerm.Size = new System.Drawing.Size(30, 23);
+            this.btnSetPaymentTerm.Text = "...";
+            this.btnSetPaymentTerm.Click += new System.EventHandler(this.btnSetPaymentTerm_Click);
             // 
             // txtPaymentTermAddDays
             // 
@@ -502,13 +502,13 @@ namespace OcrDocs
             0});
             this.txtPaymentTermAddDays.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtPaymentTermAddDays_KeyDown);
             // 
-            // btnSetPaymentTerm1
+            // btnPaymentTermFromIssueDate
             // 
-            this.btnSetPaymentTerm1.Location = new System.Drawing.Point(295, 180);
-            this.btnSetPaymentTerm1.Name = "btnSetPaymentTerm1";
-            this.btnSetPaymentTerm1.Size = new System.Drawing.Size(150, 23);
-            this.btnSetPaymentTerm1.Text = "= wystawienia + dni";
-            this.btnSetPaymentTerm1.Click += new System.EventHandler(this.btnSetPaymentTerm_Click);
+            this.btnPaymentTermFromIssueDate.Location = new System.Drawing.Point(295, 180);
+            this.btnPaymentTermFromIssueDate.Name = "btnPaymentTermFromIssueDate";
+            this.btnPaymentTermFromIssueDate.Size = new System.Drawing.Size(150, 23);
+            this.btnPaymentTermFromIssueDate.Text = "= wystawienia + dni";
+            this.btnPaymentTermFromIssueDate.Click += new System.EventHandler(this.btnPaymentTermFromIssueDate_Click);
             // 
             // label17
             // 
@@ -533,13 +533,13 @@ namespace OcrDocs
             this.btnSetReceiptDate.Text = "...";
             this.btnSetReceiptDate.Click += new System.EventHandler(this.btnSetReceiptDate_Click);
             // 
-            // btnSetReceiptDate1
+            // btnReceiptDateFromIssueDate
             // 
-            this.btnSetReceiptDate1.Location = new System.Drawing.Point(240, 206);
-            this.btnSetReceiptDate1.Name = "btnSetReceiptDate1";
-            this.btnSetReceiptDate1.Size = new System.Drawing.Size(150, 23);
-            this.btnSetReceiptDate1.Text = "= data wystawienia";
-            this.btnSetReceiptDate1.Click += new System.EventHandler(this.btnSetReceiptDate1_Click);
+            this.btnReceiptDateFromIssueDate.Location = new System.Drawing.Point(240, 206);
+            this.btnReceiptDateFromIssueDate.Name = "btnReceiptDateFromIssueDate";
+            this.btnReceiptDateFromIssueDate.Size = new System.Drawing.Size(150, 23);
+            this.btnReceiptDateFromIssueDate.Text = "= data wystawienia";
+            this.btnReceiptDateFromIssueDate.Click += new System.EventHandler(this.btnReceiptDateFromIssueDate_Click);
             // 
             // label14
             // 
@@ -571,13 +571,13 @@ namespace OcrDocs
             this.btnPmCash.Text = "Gotówka";
             this.btnPmCash.Click += new System.EventHandler(this.btnPmCash_Click);
             // 
-            // btnPmCrediCard
+            // btnPmCreditCard
             // 
-            this.btnPmCrediCard.Location = new System.Drawing.Point(425, 232);
-            this.btnPmCrediCard.Name = "btnPmCrediCard";
-            this.btnPmCrediCard.Size = new System.Drawing.Size(70, 23);
-            this.btnPmCrediCard.Text = "Karta";
-            this.btnPmCrediCard.Click += new System.EventHandler(this.btnPmCrediCard_Click);
+            this.btnPmCreditCard.Location = new System.Drawing.Point(425, 232);
+            this.btnPmCreditCard.Name = "btnPmCreditCard";
+            this.btnPmCreditCard.Size = new System.Drawing.Size(70, 23);
+            this.btnPmCreditCard.Text = "Karta";
+            this.btnPmCreditCard.Click += new System.EventHandler(this.btnPmCreditCard_Click);
             // 
             // label6
             // 
@@ -702,37 +702,37 @@ namespace OcrDocs
             this.txtComments.Size = new System.Drawing.Size(410, 20);
             this.txtComments.TextChanged += new System.EventHandler(this.txt_TextChanged);
             // 
-            // btnAddTaxRage23
+            // btnAddTaxRate23
             // 
-            this.btnAddTaxRage23.Location = new System.Drawing.Point(120, 389);
-            this.btnAddTaxRage23.Name = "btnAddTaxRage23";
-            this.btnAddTaxRage23.Size = new System.Drawing.Size(60, 23);
-            this.btnAddTaxRage23.Text = "+ 23%";
-            this.btnAddTaxRage23.Click += new System.EventHandler(this.btnAddTaxRage23_Click);
+            this.btnAddTaxRate23.Location = new System.Drawing.Point(120, 389);
+            this.btnAddTaxRate23.Name = "btnAddTaxRate23";
+            this.btnAddTaxRate23.Size = new System.Drawing.Size(60, 23);
+            this.btnAddTaxRate23.Text = "+ 23%";
+            this.btnAddTaxRate23.Click += new System.EventHandler(this.btnAddTaxRate23_Click);
             // 
-            // btnAddTaxRage8
+            // btnAddTaxRate8
             // 
-            this.btnAddTaxRage8.Location = new System.Drawing.Point(185, 389);
-            this.btnAddTaxRage8.Name = "btnAddTaxRage8";
-            this.btnAddTaxRage8.Size = new System.Drawing.Size(60, 23);
-            this.btnAddTaxRage8.Text = "+ 8%";
-            this.btnAddTaxRage8.Click += new System.EventHandler(this.btnAddTaxRage8_Click);
+            this.btnAddTaxRate8.Location = new System.Drawing.Point(185, 389);
+            this.btnAddTaxRate8.Name = "btnAddTaxRate8";
+            this.btnAddTaxRate8.Size = new System.Drawing.Size(60, 23);
+            this.btnAddTaxRate8.Text = "+ 8%";
+            this.btnAddTaxRate8.Click += new System.EventHandler(this.btnAddTaxRate8_Click);
             // 
-            // btnAddTaxRage5
+            // btnAddTaxRate5
             // 
-            this.btnAddTaxRage5.Location = new System.Drawing.Point(250, 389);
-            this.btnAddTaxRage5.Name = "btnAddTaxRage5";
-            this.btnAddTaxRage5.Size = new System.Drawing.Size(60, 23);
-            this.btnAddTaxRage5.Text = "+ 5%";
-            this.btnAddTaxRage5.Click += new System.EventHandler(this.btnAddTaxRage5_Click);
+            this.btnAddTaxRate5.Location = new System.Drawing.Point(250, 389);
+            this.btnAddTaxRate5.Name = "btnAddTaxRate5";
+            this.btnAddTaxRate5.Size = new System.Drawing.Size(60, 23);
+            this.btnAddTaxRate5.Text = "+ 5%";
+            this.btnAddTaxRate5.Click += new System.EventHandler(this.btnAddTaxRate5_Click);
             // 
-            // btnReversAmountsSign
+            // btnReverseAmountsSign
             // 
-            this.btnReversAmountsSign.Location = new System.Drawing.Point(315, 389);
-            this.btnReversAmountsSign.Name = "btnReversAmountsSign";
-            this.btnReversAmountsSign.Size = new System.Drawing.Size(150, 23);
-            this.btnReversAmountsSign.Text = "Odwróć znak kwot";
-            this.btnReversAmountsSign.Click += new System.EventHandler(this.btnReversAmountsSign_Click);
+            this.btnReverseAmountsSign.Location = new System.Drawing.Point(315, 389);
+            this.btnReverseAmountsSign.Name = "btnReverseAmountsSign";
+            this.btnReverseAmountsSign.Size = new System.Drawing.Size(150, 23);
+            this.btnReverseAmountsSign.Text = "Odwróć znak kwot";
+            this.btnReverseAmountsSign.Click += new System.EventHandler(this.btnReverseAmountsSign_Click);
             // 
             // dgAmounts
             // 
@@ -844,7 +844,7 @@ namespace OcrDocs
             // 
             this.cmsGrid.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.miAddTaxRate,
-            this.miCleatTaxRateAmounts,
+            this.miClearTaxRateAmounts,
             this.miDeleteTaxRate,
             this.toolStripMenuItem1,
             this.miCalcFromBrutto});
@@ -858,12 +858,12 @@ namespace OcrDocs
             this.miAddTaxRate.Size = new System.Drawing.Size(199, 22);
             this.miAddTaxRate.Text = "Dodaj stawkę VAT";
             // 
-            // miCleatTaxRateAmounts
+            // miClearTaxRateAmounts
             // 
-            this.miCleatTaxRateAmounts.Name = "miCleatTaxRateAmounts";
-            this.miCleatTaxRateAmounts.Size = new System.Drawing.Size(199, 22);
-            this.miCleatTaxRateAmounts.Text = "Wyczyść kwoty";
-            this.miCleatTaxRateAmounts.Click += new System.EventHandler(this.miCleatTaxRateAmounts_Click);
+            this.miClearTaxRateAmounts.Name = "miClearTaxRateAmounts";
+            this.miClearTaxRateAmounts.Size = new System.Drawing.Size(199, 22);
+            this.miClearTaxRateAmounts.Text = "Wyczyść kwoty";
+            this.miClearTaxRateAmounts.Click += new System.EventHandler(this.miClearTaxRateAmounts_Click);
             // 
             // miDeleteTaxRate
             // 
@@ -907,7 +907,7 @@ namespace OcrDocs
             this.Controls.Add(this.btnPrevPage);
             this.Controls.Add(this.btnNextPage);
             this.Controls.Add(this.trackBar1);
-            this.Controls.Add(this.txtDetectedLang);
+            this.Controls.Add(this.btnDetectedLang);
             this.Controls.Add(this.llOriginalFileName);
             this.Controls.Add(this.plScrollBox);
             this.Controls.Add(this.txtValidationResult);
@@ -1051,7 +1051,7 @@ namespace OcrDocs
             {
                 txtSaleDate.Text = item.Text;
             }
-            else if (item.ToolTipText == nameof(btnSetPayemntTerm))
+            else if (item.ToolTipText == nameof(btnSetPaymentTerm))
             {
                 txtPaymentTerm.Text = item.Text;
             }
@@ -1061,21 +1061,21 @@ namespace OcrDocs
             }
         }
 
-        private void btnSetSaleDate_Click_1(object sender, EventArgs e)
+        private void btnSetSaleDate_Click(object sender, EventArgs e)
         {
             SetCmsAllDates(nameof(btnSetSaleDate), (Button)sender);
         }
 
-        private void btnSetPayemntTerm_Click(object sender, EventArgs e)
+        private void btnSetPaymentTerm_Click(object sender, EventArgs e)
         {
-            SetCmsAllDates(nameof(btnSetPayemntTerm), (Button)sender);
+            SetCmsAllDates(nameof(btnSetPaymentTerm), (Button)sender);
         }
 
         private void txtPaymentTermAddDays_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
             {
-                btnSetPaymentTerm1.PerformClick();
+                btnPaymentTermFromIssueDate.PerformClick();
             }
         }
 
@@ -1089,7 +1089,7 @@ namespace OcrDocs
             txtPaymentName.Text = "PRZELEW";
         }
 
-        private void btnPmCrediCard_Click(object sender, EventArgs e)
+        private void btnPmCreditCard_Click(object sender, EventArgs e)
         {
             txtPaymentName.Text = "KARTA";
 
@@ -1226,7 +1226,7 @@ namespace OcrDocs
             }
         }
 
-        private void btnSetReceiptDate1_Click(object sender, EventArgs e)
+        private void btnReceiptDateFromIssueDate_Click(object sender, EventArgs e)
         {
             txtReceiptDate.Text = txtIssueDate.Text;
         }
@@ -1301,7 +1301,7 @@ namespace OcrDocs
             SetTaxRate(((ToolStripItem)sender).Text);
         }
 
-        private void miCleatTaxRateAmounts_Click(object sender, EventArgs e)
+        private void miClearTaxRateAmounts_Click(object sender, EventArgs e)
         {
             if (dgAmounts.CurrentRow == null)
                 return;

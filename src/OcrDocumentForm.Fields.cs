@@ -385,17 +385,17 @@ namespace OcrDocs
             Application.DoEvents();
         }
 
-        private void btnSetIssue_Click(object sender, EventArgs e)
+        private void btnIssueDateFromSaleDate_Click(object sender, EventArgs e)
         {
             this.txtIssueDate.Text = this.txtSaleDate.Text;
         }
 
-        private void btnSetSaleDate_Click(object sender, EventArgs e)
+        private void btnSaleDateFromIssueDate_Click(object sender, EventArgs e)
         {
             this.txtSaleDate.Text = this.txtIssueDate.Text;
         }
 
-        private void btnSetPaymentTerm_Click(object sender, EventArgs e)
+        private void btnPaymentTermFromIssueDate_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(this.txtIssueDate.Text))
             {
@@ -743,7 +743,7 @@ namespace OcrDocs
         /// Negates every amount that is present, for example for a correcting invoice. Running it
         /// twice brings back the original signs. Empty cells stay empty.
         /// </summary>
-        private void btnReversAmountsSign_Click(object sender, EventArgs e)
+        private void btnReverseAmountsSign_Click(object sender, EventArgs e)
         {
             DataTable dt = (DataTable)this.dgAmounts.DataSource;
             if (dt != null)
@@ -791,17 +791,17 @@ namespace OcrDocs
             e.Handled = true;
         }
 
-        private void btnAddTaxRage23_Click(object sender, EventArgs e)
+        private void btnAddTaxRate23_Click(object sender, EventArgs e)
         {
             SetTaxRate("23");
         }
 
-        private void btnAddTaxRage8_Click(object sender, EventArgs e)
+        private void btnAddTaxRate8_Click(object sender, EventArgs e)
         {
             SetTaxRate("8");
         }
 
-        private void btnAddTaxRage5_Click(object sender, EventArgs e)
+        private void btnAddTaxRate5_Click(object sender, EventArgs e)
         {
             SetTaxRate("5");
         }
@@ -820,7 +820,7 @@ namespace OcrDocs
 
         private void btnChangeLanguage_Click(object sender, EventArgs e)
         {
-            this.cmsLanguages.Show(this.txtDetectedLang, 0, this.txtDetectedLang.Height);
+            this.cmsLanguages.Show(this.btnDetectedLang, 0, this.btnDetectedLang.Height);
         }
 
         private void dgAmounts_DataSourceChanged(object sender, EventArgs e)

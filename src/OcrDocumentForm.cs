@@ -74,7 +74,7 @@ namespace OcrDocs
         private TextBox txtCurrency;
         private ContextMenuStrip cmsGrid;
         private ToolStripMenuItem miAddTaxRate;
-        private ToolStripMenuItem miCleatTaxRateAmounts;
+        private ToolStripMenuItem miClearTaxRateAmounts;
         private ToolStripMenuItem miDeleteTaxRate;
         private XtraScrollableControl plScrollBox;
         private IContainer components = null;
@@ -92,9 +92,9 @@ namespace OcrDocs
         private Button btnCurrencyEUR;
         private Button btnCurrencyGBP;
         private Button btnCurrencyCHF;
-        private Button btnSetIssue1;
-        private Button btnSetSaleDate1;
-        private Button btnSetPaymentTerm1;
+        private Button btnIssueDateFromSaleDate;
+        private Button btnSaleDateFromIssueDate;
+        private Button btnPaymentTermFromIssueDate;
         private NumericUpDown txtPaymentTermAddDays;
         private TextBox txtValidationResult;
         private Button btnDelete;
@@ -102,31 +102,31 @@ namespace OcrDocs
         private CheckBox cbxPL_IBAN;
         private TextBox txtSellerTaxid;
         private Label label12;
-        private Button btnReversAmountsSign;
+        private Button btnReverseAmountsSign;
         private ComboBox cmbDocumentType;
         private Label label13;
-        private Button btnAddTaxRage23;
-        private Button btnAddTaxRage8;
-        private Button btnAddTaxRage5;
+        private Button btnAddTaxRate23;
+        private Button btnAddTaxRate8;
+        private Button btnAddTaxRate5;
         private LinkLabel llOriginalFileName;
-        private Button txtDetectedLang;
+        private Button btnDetectedLang;
         private ContextMenuStrip cmsLanguages;
         private TextBox txtTotalNetto;
         private TextBox txtTotalVat;
         private TextBox txtTotalGross;
         private Label label15;
-        private Label txtCompanyName;
+        private Label lbCompanyName;
         private ToolStripSeparator toolStripMenuItem1;
         private ToolStripMenuItem miCalcFromBrutto;
         private Button btnSetIssueDate;
         private ContextMenuStrip cmsAllDates;
         private Button btnSetSaleDate;
-        private Button btnSetPayemntTerm;
+        private Button btnSetPaymentTerm;
         private Label label10;
         private TextBox txtComments;
         private TextBox txtPaymentName;
         private Label label14;
-        private Button btnPmCrediCard;
+        private Button btnPmCreditCard;
         private Button btnPmTransfer;
         private Button btnPmCash;
         private Button btnCheckDoc;
@@ -142,7 +142,7 @@ namespace OcrDocs
         private Label label18;
         private ComboBox cmbVehiclePlate;
         private Panel panel1;
-        private Button btnSetReceiptDate1;
+        private Button btnReceiptDateFromIssueDate;
 
         public OcrDocumentForm(List<SourceDocument> sourceDocuments)
         {
@@ -776,7 +776,7 @@ namespace OcrDocs
 
         private void OcrDocumentForm_Shown(object sender, EventArgs e)
         {
-            txtCompanyName.Text = MainForm.Company.name;
+            lbCompanyName.Text = MainForm.Company.name;
             LoadDocumentImage();
         }
 
@@ -842,7 +842,7 @@ namespace OcrDocs
                 currentOcrDoc = ocrDoc;
                 if (!keepLanguage || currentLanguage == null)
                     currentLanguage = OcrLanguage.DetectLanguage(languages, ocrDoc);
-                txtDetectedLang.Text = currentLanguage.Name;
+                btnDetectedLang.Text = currentLanguage.Name;
                 LoadConfig(currentLanguage.Code);
                 result = ocrDoc.ExtractData();
                 allStrings = ocrDoc.GetAllStrings();
