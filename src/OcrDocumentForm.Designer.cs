@@ -1004,14 +1004,12 @@ namespace OcrDocs
 
             Dictionary<string, DateTime> sortedAllDates = sortedDictDates.ToDictionary(keyItem => keyItem.Key, valueItem => valueItem.Value);
 
-            foreach (string s in sortedAllDates.Keys)
+            foreach (string date in sortedAllDates.Keys)
             {
-                currDate = s;
-
                 ToolStripMenuItem allDatesItem = new ToolStripMenuItem();
 
-                allDatesItem.Text = currDate;
-                allDatesItem.Tag = dictDates[currDate];
+                allDatesItem.Text = date;
+                allDatesItem.Tag = dictDates[date];
                 allDatesItem.ToolTipText = source;
 
                 allDatesItem.Click += cmsAllDatesItem_Click;

@@ -112,8 +112,7 @@ namespace OcrDocs
 
                 // Runs before the queue lookup and the warning prompts so that a document already
                 // registered is refused without questioning the user about warnings.
-                var d = DocumentAlreadyRegistered(txtInvoiceNo.Text, cmbDocumentType.SelectedIndex, txtPayerTaxid.Text, txtSellerTaxid.Text, txtIssueDate.Text);
-                if (d)
+                if (DocumentAlreadyRegistered(txtInvoiceNo.Text, cmbDocumentType.SelectedIndex, txtPayerTaxid.Text, txtSellerTaxid.Text, txtIssueDate.Text))
                 {
                     Cursor = Cursors.Arrow;
                     MessageBox.Show(string.Format("Dokument o numerze {0} został już zarejestrowany w systemie eKsięgowy!", txtInvoiceNo.Text), "Ostrzeżenie", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -151,7 +150,7 @@ namespace OcrDocs
                             var queue = service.Deserialise<List<EK_OcrQueue>>(response);
                             foreach(var item in queue)
                             {
-                                if (Convert.ToInt32(item.DocumentID) == documentId)
+                                if (item.DocumentID == documentId)
                                 {
                                     documentExists = true;
                                     break;
@@ -199,8 +198,7 @@ namespace OcrDocs
                     string[] warnings = validationWarnings.ToString().Trim().Split('\n');
                     foreach (string warning in warnings)
                     {
-                        string warning2 = warning.Trim();
-                        if (MessageBox.Show(warning2.TrimStart('#', ' ') + "\r\nCzy wysłać dokument mimo to?", "Błąd", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+                        if (MessageBox.Show(warning.Trim().TrimStart('#', ' ') + "\r\nCzy wysłać dokument mimo to?", "Błąd", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                         {
                             return;
                         }
@@ -686,13 +684,13 @@ namespace OcrDocs
                             Cursor = Cursors.WaitCursor;
 
                         }
-                        catch (Exception x2)
+                        catch (Exception x)
                         {
-                            var err = GetHttpError(x2);
+                            var err = GetHttpError(x);
                             Cursor = Cursors.Arrow;
                             btnRegister.Enabled = true;
                             HideLoadingInfo();
-                            MessageBox.Show(string.IsNullOrEmpty(err) ? x2.Message : err, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(string.IsNullOrEmpty(err) ? x.Message : err, "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         }
                     }
@@ -733,8 +731,8 @@ namespace OcrDocs
             // A code that appears several times in the list still only needs one match, because
             // the search stops at the first hit.
             var latestISOList = new string[] { "AFN", "ALL", "DZD", "EUR", "AOA", "XCD", "XCD", "SAR", "ARS", "AMD", "AWG", "AUD", "EUR", "AZN", "BSD", "BHD", "BDT", "BBD", "EUR", "BZD", "XOF", "BMD", "BTN", "INR", "BYR", "BOB", "BOV", "BWP", "BAM", "BRL", "BND", "USD", "USD", "XOF", "BIF", "BGN", "MKD", "CLF", "CLP", "CNY", "HRK", "ANG", "EUR", "XAF", "EUR", "CZK", "USD", "DKK", "CDF", "XCD", "DJF", "EGP", "USD", "ERN", "EUR", "SZL", "ETB", "FKP", "FJD", "PHP", "EUR", "EUR", "EUR", "XAF", "GMD", "GEL", "GHS", "GIP", "EUR", "XCD", "DKK", "USD", "GBP", "GYD", "EUR", "EUR", "GTQ", "GNF", "XOF", "XAF", "HTG", "USD", "EUR", "EUR", "USD", "HNL", "HKD", "INR", "IDR", "IQD", "IRR", "EUR", "ISK", "ILS", "JMD", "JPY", "YER", "GBP", "JOD", "KYD", "KHR", "XAF", "CAD", "QAR", "KZT", "KES", "KGS", "AUD", "COP", "COU", "KMF", "XAF", "KPW", "KRW", "CRC", "XUA", "CUC", "CUP", "KWD", "LAK", "LSL", "ZAR", "LBP", "LRD", "LYD", "CHF", "EUR", "EUR", "MGA", "EUR", "MOP", "MWK", "MVR", "MYR", "XOF", "EUR", "USD", "MAD", "EUR", "MRU", "MUR", "MXN", "MXV", "USD", "XDR", "MMK", "EUR", "MNT", "XCD", "MZN", "MDL", "NAD", "ZAR", "AUD", "NPR", "EUR", "XOF", "NGN", "NIO", "NZD", "AUD", "NOK", "XPF", "NZD", "OMR", "PKR", "USD", "PAB", "USD", "PGK", "PYG", "PEN", "NZD", "XPF", "PLN", "USD", "EUR", "ZAR", "DOP", "XAF", "EUR", "RUB", "RON", "RWF", "MAD", "EUR", "XCD", "XCD", "XCD", "EUR", "SVC", "USD", "WST", "USD", "EUR", "XOF", "RSD", "SCR", "SLL", "SGD", "ANG", "EUR", "XSU", "SOS", "LKR", "USD", "USN", "EUR", "SDG", "SSP", "SRD", "NOK", "SYP", "CHE", "CHF", "CHW", "SEK", "EUR", "EUR", "TJS", "THB", "TWD", "TZS", "USD", "XOF", "NZD", "TOP", "TTD", "TND", "TRY", "TMT", "USD", "AUD", "UGX", "UAH", "EUR", "UYU", "UYI", "UZS", "VUV", "XPF", "VEF", "VND", "XOF", "NOK", "AUD", "GBP", "SHP", "EUR", "NZD", "USD", "AUD", "AUD", "USD", "DKK", "SBD", "CVE", "STN", "HUF", "EUR", "ZMW", "ZWL", "AED", "GBP", "EUR" };
-            foreach (string zIsoCurrency in latestISOList)
-                if (currency.ToUpper() == zIsoCurrency) return true;
+            foreach (string isoCurrency in latestISOList)
+                if (currency.ToUpper() == isoCurrency) return true;
 
             return false;
          }

@@ -302,18 +302,12 @@ namespace OcrDocs
                 if (result != null)
                 {
                     //select all extracted data so its bounding borders are shown on the image
-                    OcrExtractedData ocrData;
-                    OcrString os;
-                    Point point = Point.Empty;
-
                     //paramatric value showing borders of the extracted data
                     foreach (OcrFields fieldType in result.Scalars.Keys)
                     {
-                        ocrData = result.Scalars[fieldType];
-                        foreach (OcrString ocrString in ocrData.FromStrings)
+                        OcrExtractedData ocrData = result.Scalars[fieldType];
+                        foreach (OcrString os in ocrData.FromStrings)
                         {
-                            os = ocrString;
-
                             // Extracted data can point at strings on any page of the document.
                             // Only strings on the page now shown are outlined.
                             if (os.PageIndex != currentPageIndex)
@@ -340,13 +334,10 @@ namespace OcrDocs
 
                     foreach (string key in result.Amounts.Keys)
                     {
-                        foreach (OcrExtractedData item in result.Amounts[key])
+                        foreach (OcrExtractedData ocrData in result.Amounts[key])
                         {
-                            ocrData = item;
-                            foreach (OcrString ocrString in ocrData.FromStrings)
+                            foreach (OcrString os in ocrData.FromStrings)
                             {
-                                os = ocrString;
-
                                 if (os.PageIndex != currentPageIndex)
                                     continue;
 
@@ -415,7 +406,6 @@ namespace OcrDocs
                     //show text block borders
                     if (showLineBlocks)
                     {
-                        int docIndex = 0;
                         var currentIndex = 0;
                         OcrPage page;
 
@@ -424,28 +414,28 @@ namespace OcrDocs
                             page = currentOcrDoc.Pages[i];
 
                             // Pages are walked in order and only the one whose position equals
-                            // currentPageIndex is outlined. The other pages are only counted.
-                            if (docIndex == currentPageIndex)
+                            // currentPageIndex is outlined.
+                            if (i == currentPageIndex)
                             {
                                 foreach (OcrComposedBlock block in page.ComposedBlocks)
                                 {
                                     foreach (OcrTextBlock textBlock in block.TextBlocks)
                                     {
-                                        foreach (OcrTextLine ocrString in textBlock.TextLines)
+                                        foreach (OcrTextLine textLine in textBlock.TextLines)
                                         {
                                             // Lines far taller than they are wide are skipped. For
                                             // example, a 5x60 line gives a ratio of 0.083 and is
                                             // not drawn. The width is cast to double, so the
                                             // division is floating point and a zero height does
                                             // not throw.
-                                            if ((double)ocrString.Width / ocrString.Height < 0.1)
+                                            if ((double)textLine.Width / textLine.Height < 0.1)
                                                 continue;
 
                                             Rectangle r = new Rectangle();
-                                            r.X = (int)(ocrString.HPos * sf.ScaleFactor) + sf.XOffset - 3;
-                                            r.Y = (int)(ocrString.VPos * sf.ScaleFactor) + sf.YOffset - 3;
-                                            r.Width = (int)(ocrString.Width * sf.ScaleFactor) + 6;
-                                            r.Height = (int)(ocrString.Height * sf.ScaleFactor) + 6;
+                                            r.X = (int)(textLine.HPos * sf.ScaleFactor) + sf.XOffset - 3;
+                                            r.Y = (int)(textLine.VPos * sf.ScaleFactor) + sf.YOffset - 3;
+                                            r.Width = (int)(textLine.Width * sf.ScaleFactor) + 6;
+                                            r.Height = (int)(textLine.Height * sf.ScaleFactor) + 6;
 
                                             // The colours alternate for each line drawn on the
                                             // page, across all blocks, so neighbouring lines can
@@ -460,7 +450,6 @@ namespace OcrDocs
                                  
                                 }
                             }
-                            docIndex++;
                         }
 
                     }
@@ -508,10 +497,8 @@ namespace OcrDocs
                         else
                         {
                             //select single string
-                            OcrString os;
-                            foreach (OcrString ocrString in allStrings)
+                            foreach (OcrString os in allStrings)
                             {
-                                os = ocrString;
                                 if (os.PageIndex != currentPageIndex)
                                     continue;
 
@@ -529,10 +516,8 @@ namespace OcrDocs
                     else
                     {
                         List<string> vals = new List<string>();
-                        OcrString os;
-                        foreach (OcrString ocrString in selectedStrings)
+                        foreach (OcrString os in selectedStrings)
                         {
-                            os = ocrString;
                             vals.Add(os.Content);
                         }
                         amountValue = String.Join(" ", vals.ToArray());
@@ -554,11 +539,8 @@ namespace OcrDocs
                         selectedStrings.Clear();
                     }
                     //select single string
-                    OcrString os;
-                    foreach (OcrString ocrString in allStrings)
+                    foreach (OcrString os in allStrings)
                     {
-                        os = ocrString;
-
                         if (os.PageIndex != currentPageIndex)
                             continue;
 
@@ -599,9 +581,7 @@ namespace OcrDocs
                     mi.Text = "-> Numer faktury";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.InvoiceNo].Color;
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
                     ctxMenu.Items.Add(mi);
 
                     // The tax ID targets are offered only while the matching text box is enabled.
@@ -611,9 +591,7 @@ namespace OcrDocs
                         mi.Text = "-> NIP Nabywcy";
                         mi.Tag = selectedObject;
                         if (colorized) mi.ForeColor = FieldPens[OcrFields.PayerTaxid].Color;
-                        {
-                            mi.Click += new EventHandler(miImageClick);
-                        }
+                        mi.Click += new EventHandler(miImageClick);
                         ctxMenu.Items.Add(mi);
                     }
 
@@ -623,9 +601,7 @@ namespace OcrDocs
                         mi.Text = "-> NIP Sprzedawcy";
                         mi.Tag = selectedObject;
                         if (colorized) mi.ForeColor = FieldPens[OcrFields.SellerTaxid].Color;
-                        {
-                            mi.Click += new EventHandler(miImageClick);
-                        }
+                        mi.Click += new EventHandler(miImageClick);
                         ctxMenu.Items.Add(mi);
                     }
 
@@ -636,9 +612,7 @@ namespace OcrDocs
                     mi.Text = "-> Data wystawienia";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.IssueDate].Color;
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
 
                     ctxMenu.Items.Add(mi);
 
@@ -646,10 +620,7 @@ namespace OcrDocs
                     mi.Text = "-> Data sprzedaży";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.SaleDate].Color;
-
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
 
                     ctxMenu.Items.Add(mi);
 
@@ -657,9 +628,7 @@ namespace OcrDocs
                     mi.Text = "-> Termin płatności";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.PaymentTerm].Color;
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
                     ctxMenu.Items.Add(mi);
 
                     mi = new ToolStripMenuItem();
@@ -682,9 +651,7 @@ namespace OcrDocs
                     mi.Text = "-> Numer rachunku bankowego";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.BankAccount].Color;
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
                     ctxMenu.Items.Add(mi);
                     mi = new ToolStripMenuItem();
                     mi.Text = "-> Numer rejestracyjny pojazdu";
@@ -696,9 +663,7 @@ namespace OcrDocs
                     mi.Text = "-> Waluta";
                     mi.Tag = selectedObject;
                     if (colorized) mi.ForeColor = FieldPens[OcrFields.Currency].Color;
-                    {
-                        mi.Click += new EventHandler(miImageClick);
-                    }
+                    mi.Click += new EventHandler(miImageClick);
                     ctxMenu.Items.Add(mi);
                     mi = new ToolStripMenuItem();
                     mi.Text = "-> Uwagi";
@@ -757,16 +722,14 @@ namespace OcrDocs
                         ctxMenu.Items.Add(mi);
                     }
 
-                    {
-                        sep = new ToolStripSeparator();
-                        ctxMenu.Items.Add(sep);
+                    sep = new ToolStripSeparator();
+                    ctxMenu.Items.Add(sep);
 
-                        mi = new ToolStripMenuItem();
-                        mi.Text = "Kopiuj";
-                        mi.Tag = selectedObject;
-                        mi.Click += new EventHandler(miImageClick);
-                        ctxMenu.Items.Add(mi);
-                    }
+                    mi = new ToolStripMenuItem();
+                    mi.Text = "Kopiuj";
+                    mi.Tag = selectedObject;
+                    mi.Click += new EventHandler(miImageClick);
+                    ctxMenu.Items.Add(mi);
 
                     ctxMenu.Show(pbScan, e.X, e.Y);
                 }
