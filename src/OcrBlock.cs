@@ -45,10 +45,10 @@ namespace OcrDocs
         /// Odległość do innego bloku oraz kąt w stopniach (0..360) kierunku od niego do tego bloku, z osią y w górę:
         /// blok other po lewej daje 0, po prawej 180, powyżej 270, poniżej 90.
         /// </summary>
-        public OcrBlockDistance ComputeDistanceTo(OcrBlock other, bool fromCentertToCenter)
+        public OcrBlockDistance ComputeDistanceTo(OcrBlock other, bool fromCenterToCenter)
         {
             double dx = HPos - other.HPos, dy = other.VPos - VPos;
-            if (fromCentertToCenter)
+            if (fromCenterToCenter)
             {
                 dx += (Width - other.Width) / 2.0;
                 dy += (other.Height - Height) / 2.0;

@@ -25,11 +25,11 @@ namespace OcrDocs
         {
             // A new engine is created per call, reading Polish data from ./tessdata relative to
             // the working directory. Each call adds one page to Pages, and earlier pages are kept.
-            using (TesseractEngine testEngine = new TesseractEngine("./tessdata", "pol", EngineMode.Default))
+            using (TesseractEngine engine = new TesseractEngine("./tessdata", "pol", EngineMode.Default))
             {
                 using (Pix pix = Pix.LoadFromFile(fileName))
                 {
-                    using (var page = testEngine.Process(pix))
+                    using (var page = engine.Process(pix))
                     {
                         ProcessPage(page,fileName);
                     }
@@ -96,8 +96,8 @@ namespace OcrDocs
         public List<OcrStringFindResult> FindWord(List<string> values, double minAccuracy)
         {
             List<OcrStringFindResult> finds = new List<OcrStringFindResult>();
-            // _id counts pages, so each result carries the index of the page it came from.
-            int _id = 0;
+            // pageIndex counts pages, so each result carries the index of the page it came from.
+            int pageIndex = 0;
             double sim;
             foreach (OcrPage page in Pages)
             {
@@ -116,14 +116,14 @@ namespace OcrDocs
                                     sim = str.SimilarTo(v);
                                     if (sim >= minAccuracy)
                                     {
-                                        finds.Add(new OcrStringFindResult(str, sim, _id));
+                                        finds.Add(new OcrStringFindResult(str, sim, pageIndex));
                                     }
                                 }
                             }                            
                         }                        
                     }
                 }
-                _id++;
+                pageIndex++;
             }
             return finds;
         }
@@ -131,7 +131,7 @@ namespace OcrDocs
         public List<OcrTextLineFindResult> FindStringInLine(List<string> values, double minAccuracy)
         {
             List<OcrTextLineFindResult> finds = new List<OcrTextLineFindResult>();
-            int _id = 0;
+            int pageIndex = 0;
             double v;
             foreach (OcrPage page in Pages)
             {
@@ -145,16 +145,16 @@ namespace OcrDocs
                             // can appear several times.
                             foreach (string s in values)
                             {
-                                v = textLine.SilimarTo(s);
+                                v = textLine.SimilarTo(s);
                                 if (v >= minAccuracy)
                                 {                                    
-                                    finds.Add(new OcrTextLineFindResult(textLine, v, s, _id));
+                                    finds.Add(new OcrTextLineFindResult(textLine, v, s, pageIndex));
                                 }
                             }                                                       
                         }
                     }                                        
                 }
-                _id++;
+                pageIndex++;
             }
             return finds;
         }
@@ -162,7 +162,7 @@ namespace OcrDocs
         public List<OcrTextLineFindResult> FindAmountsInLine(int minAmountCount, int maxAmountCount)
         {
             List<OcrTextLineFindResult> finds = new List<OcrTextLineFindResult>();
-            int _id = 0;            
+            int pageIndex = 0;            
             foreach (OcrPage page in Pages)
             {
                 foreach (OcrComposedBlock composedBlock in page.ComposedBlocks)
@@ -179,20 +179,20 @@ namespace OcrDocs
                             if(matches >= minAmountCount && matches <= maxAmountCount)
                             {
                                 // The score is fixed at 1 and no term is recorded.
-                                finds.Add(new OcrTextLineFindResult(textLine, 1, null, _id));
+                                finds.Add(new OcrTextLineFindResult(textLine, 1, null, pageIndex));
                             }                            
                         }
                     }
                 }
-                _id++;
+                pageIndex++;
             }
             return finds;
         }
 
-        public List<OcrStringFindResult> FindNearestString(OcrString ocrString, double maxDistance, double startAngle, double angleRange, bool fromCentertToCenter)
+        public List<OcrStringFindResult> FindNearestString(OcrString ocrString, double maxDistance, double startAngle, double angleRange, bool fromCenterToCenter)
         {
             List<OcrStringFindResult> finds = new List<OcrStringFindResult>();
-            int _id = 0;
+            int pageIndex = 0;
             OcrBlockDistance bd;
             double a;
             foreach (OcrPage page in Pages)
@@ -210,7 +210,7 @@ namespace OcrDocs
                                 // skipped by Id.
                                 if (ocrString.Id == str.Id || str.IsSpace || (string.IsNullOrEmpty(Convert.ToString(str.Content).Trim())))
                                     continue;
-                                bd = ocrString.ComputeDistanceTo(str, fromCentertToCenter);
+                                bd = ocrString.ComputeDistanceTo(str, fromCenterToCenter);
                                 // Results keep document order and are not sorted by distance, so
                                 // callers taking the first hit get the earliest one, not the
                                 // closest.
@@ -225,14 +225,14 @@ namespace OcrDocs
                                         a = 360 - a;
                                     if (a < angleRange / 2)
                                     {
-                                        finds.Add(new OcrStringFindResult(str, bd, _id));
+                                        finds.Add(new OcrStringFindResult(str, bd, pageIndex));
                                     }
                                 }
                             }
                         }
                     }
                 }
-                _id++;
+                pageIndex++;
             }
             return finds;
         }
@@ -240,7 +240,7 @@ namespace OcrDocs
         public List<OcrStringFindResult> FindNearestAtTopString(OcrString ocrString, List<string> values, double minAccuracy)
         {
             List<OcrStringFindResult> finds = new List<OcrStringFindResult>();
-            int _id = 0;
+            int pageIndex = 0;
             double d, sim;
             OcrStringFindResult bd;
             foreach (OcrPage page in Pages)
@@ -268,7 +268,7 @@ namespace OcrDocs
                                         sim = str.SimilarTo(v);
                                         if (sim >= minAccuracy)
                                         {
-                                            bd = new OcrStringFindResult(str, sim, _id);
+                                            bd = new OcrStringFindResult(str, sim, pageIndex);
                                             // Distance is measured from the found string to the
                                             // anchor, the reverse direction of FindNearestString.
                                             bd.BlockDistance = str.ComputeDistanceTo(ocrString, true);
@@ -283,7 +283,7 @@ namespace OcrDocs
                         }
                     }
                 }
-                _id++;
+                pageIndex++;
             }
             return finds;
         }
@@ -291,7 +291,6 @@ namespace OcrDocs
         public List<OcrExtractedData> FindAllDates()
         {
             List<OcrExtractedData> finds = new List<OcrExtractedData>();
-            int _id = 0;
             OcrExtractedData d;
             DateTime? dt;
             foreach (OcrPage page in Pages)
@@ -318,7 +317,6 @@ namespace OcrDocs
                         }
                     }
                 }
-                _id++;
             }
             return finds;
         }
@@ -423,7 +421,7 @@ namespace OcrDocs
         public List<OcrString> GetWordsByLength(int minLen, int maxLen, bool onlyLetters)
         {
             List<OcrString> strings = new List<OcrString>();
-            bool hasDigit;
+            bool hasNonLetter;
             foreach (OcrPage page in Pages)
             {
                 foreach (OcrComposedBlock composedBlock in page.ComposedBlocks)
@@ -441,18 +439,18 @@ namespace OcrDocs
                                 {
                                     if (onlyLetters)
                                     {
-                                        hasDigit = false;
+                                        hasNonLetter = false;
                                         foreach (char c in s.Content)
                                         {
                                             // Any non-letter, not only a digit, rejects the word
                                             // when onlyLetters is set.
                                             if (!char.IsLetter(c))
                                             {
-                                                hasDigit = true;
+                                                hasNonLetter = true;
                                                 break;
                                             }
                                         }
-                                        if (!hasDigit)
+                                        if (!hasNonLetter)
                                         {
                                             strings.Add(s);
                                         }
@@ -500,7 +498,7 @@ namespace OcrDocs
             d = ExtractPaymentName();
             if (d != null)
                 scalars.Add(OcrFields.PaymentName, d);
-            d = ExtractVehiclevehicleRegistrationPlates();
+            d = ExtractVehicleRegistrationPlates();
             if (d != null)
                 scalars.Add(OcrFields.VehicleRegistrationPlates, d);            
             return new OcrResult() { Scalars = scalars, Amounts = ExtractAmounts() };
@@ -544,7 +542,7 @@ namespace OcrDocs
             return null;
         }
 
-        private OcrExtractedData ExtractVehiclevehicleRegistrationPlates()
+        private OcrExtractedData ExtractVehicleRegistrationPlates()
         {
             List<OcrTextLineFindResult> fl = FindStringInLine(OcrConfig.Config.Scalars.VehicleRegistrationPlates.FindInLine.ToStringList(), OcrConfig.Config.Scalars.VehicleRegistrationPlates.FindInLine.MinAccuracy);
             foreach (OcrTextLineFindResult f in fl)
@@ -704,23 +702,23 @@ namespace OcrDocs
         private OcrExtractedData ExtractBankAccount()
         {            
             // The first account in reading order is used.
-            List<OcrExtractedData> akl = FindAllBankAccounts();
-            if (akl.Count > 0)
-                return akl[0];
+            List<OcrExtractedData> accounts = FindAllBankAccounts();
+            if (accounts.Count > 0)
+                return accounts[0];
             else
                 return null;
         }
 
         private OcrExtractedData ExtractInvoiceNo()
         {
-            List<OcrExtractedData> ins = new List<OcrExtractedData>();
+            List<OcrExtractedData> candidates = new List<OcrExtractedData>();
             List<OcrTextLineFindResult> outer = FindStringInLine(OcrConfig.Config.Scalars.InvoiceNo.PrimaryFindInLine.ToStringList(), OcrConfig.Config.Scalars.InvoiceNo.PrimaryFindInLine.MinAccuracy);
             foreach (OcrTextLineFindResult i in outer)
             {
                 List<OcrExtractedData> inner = i.TextLine.Extract(OcrExtractedDataTypes.InvoiceNumber);
-                foreach (OcrExtractedData _in in inner)
+                foreach (OcrExtractedData candidate in inner)
                 {                    
-                    ins.Add(_in);
+                    candidates.Add(candidate);
                 }
             }
             // Primary and secondary hits are pooled. A line matching several terms is extracted
@@ -729,21 +727,21 @@ namespace OcrDocs
             foreach (OcrTextLineFindResult i in outer)
             {
                 List<OcrExtractedData> inner = i.TextLine.Extract(OcrExtractedDataTypes.InvoiceNumber);
-                foreach (OcrExtractedData _in in inner)
+                foreach (OcrExtractedData candidate in inner)
                 {
-                    ins.Add(_in);
+                    candidates.Add(candidate);
                 }
             }
-            List<OcrExtractedData> _ins = new List<OcrExtractedData>();
+            List<OcrExtractedData> confirmed = new List<OcrExtractedData>();
             // With several candidates, only those with an InvoiceTerms word within two widths, in
             // a ±100 degree window around 0, are kept. A candidate is added once per matching
             // word, but the duplicates do not change which entry comes first.
-            if(ins.Count > 1)
+            if(candidates.Count > 1)
             {
-                foreach (OcrExtractedData _in in ins)
+                foreach (OcrExtractedData candidate in candidates)
                 {
                     List<OcrStringFindResult> sfrs;
-                    sfrs = FindNearestString(_in.FromString, _in.FromString.Width * 2, 0, 200, true);
+                    sfrs = FindNearestString(candidate.FromString, candidate.FromString.Width * 2, 0, 200, true);
                     foreach(OcrStringFindResult sfr in sfrs)
                         foreach (OcrConfigTerm t in OcrConfig.Config.Scalars.InvoiceNo.InvoiceTerms)
                         {
@@ -751,24 +749,24 @@ namespace OcrDocs
                             // NearestTextsExist also accepts equality.
                             if (sfr.String.SimilarTo(t.Term) > t.MinAccuracy)
                             {
-                                _ins.Add(_in);
+                                confirmed.Add(candidate);
                             }
                         }
                 }
                 // If none qualify, a narrow ±15 degree window around 270 is searched for
                 // InvoiceNoTerms instead.
-                if(_ins.Count == 0)
+                if(confirmed.Count == 0)
                 {
-                    foreach (OcrExtractedData _in in ins)
+                    foreach (OcrExtractedData candidate in candidates)
                     {
                         List<OcrStringFindResult> sfrs;
-                        sfrs = FindNearestString(_in.FromString, _in.FromString.Width * 2, 270, 30, true);
+                        sfrs = FindNearestString(candidate.FromString, candidate.FromString.Width * 2, 270, 30, true);
                         foreach (OcrStringFindResult sfr in sfrs)
                             foreach (OcrConfigTerm t in OcrConfig.Config.Scalars.InvoiceNo.InvoiceNoTerms)
                             {
                                 if (sfr.String.SimilarTo(t.Term) > t.MinAccuracy)
                                 {
-                                    _ins.Add(_in);
+                                    confirmed.Add(candidate);
                                 }
                             }
                     }
@@ -777,16 +775,16 @@ namespace OcrDocs
             else
             {
                 // A single candidate is taken without checking its surroundings.
-                if (ins.Count > 0)
+                if (candidates.Count > 0)
                 {
-                    ins[0].FieldType = OcrFields.InvoiceNo;
-                    _ins.Add(ins[0]);
+                    candidates[0].FieldType = OcrFields.InvoiceNo;
+                    confirmed.Add(candidates[0]);
                 }                    
             }
-            if(_ins.Count > 0)
+            if(confirmed.Count > 0)
             {                
-                _ins[0].FieldType = OcrFields.InvoiceNo;
-                return _ins[0];
+                confirmed[0].FieldType = OcrFields.InvoiceNo;
+                return confirmed[0];
             }
             else
             {                
@@ -804,9 +802,9 @@ namespace OcrDocs
                             List<OcrStringFindResult> sfrs = FindNearestString(strs[0], strs[0].Height * 5, 180, 90, true);
                             foreach(OcrStringFindResult sfr in sfrs)
                             {
-                                string _in = sfr.String.TryGetInvoiceNumber(sfr.String.Content);
-                                if(!string.IsNullOrEmpty(_in))
-                                    return new OcrExtractedData(_in, sfr.String, OcrFields.InvoiceNo);
+                                string invoiceNumber = sfr.String.TryGetInvoiceNumber(sfr.String.Content);
+                                if(!string.IsNullOrEmpty(invoiceNumber))
+                                    return new OcrExtractedData(invoiceNumber, sfr.String, OcrFields.InvoiceNo);
                             }
                         }
                     }
@@ -899,22 +897,13 @@ namespace OcrDocs
                 List<OcrExtractedData> l = f.TextLine.Extract(OcrExtractedDataTypes.Taxid);
                 foreach (OcrExtractedData t in l)
                 {
-                    if ((t).Data is null)
-                    {
-                        if ((t).FromString is null)
-                        {
-                            continue;
-                        }
-                        else
-                        {
-                            continue;
-                        }
-                    }
+                    if (t.Data is null)
+                        continue;
                     // Ids are deduplicated by text, so the same number read on several lines
                     // counts once, keeping the first.
-                    if (!taxes.ContainsKey((t).Data.ToString()))
+                    if (!taxes.ContainsKey(t.Data.ToString()))
                     {
-                        taxes.Add((t).Data.ToString(), t);
+                        taxes.Add(t.Data.ToString(), t);
                     }
                 }
             }
@@ -984,22 +973,13 @@ namespace OcrDocs
                 {
 
                     if (t.Data is null)
-                    {
-                        if (t.FromString is null)
-                        {
-                            continue;
-                        }
-                        else
-                        {
-                            continue;
-                        }
-                    }
+                        continue;
                     // Unlike the payer search, the key includes the source string's Id. The same
                     // number read at two places therefore stays as two candidates, and both count
                     // toward the taxes.Count == 2 rule below.
-                    if (!taxes.ContainsKey((t).FromString.Id + t.Data.ToString()))
+                    if (!taxes.ContainsKey(t.FromString.Id + t.Data.ToString()))
                     {
-                        taxes.Add((t).FromString.Id + t.Data.ToString(), t);
+                        taxes.Add(t.FromString.Id + t.Data.ToString(), t);
                     }
                 }
             }

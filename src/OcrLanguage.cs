@@ -129,7 +129,7 @@ namespace OcrDocs
                 else return 1;
             });
             // Jeśli nie został rozpoznany żaden język, zwracam przyjęty przez domyslny pl.
-            if (((double)languages[0].Weight / (double)languages[0].Terms.Count) < 0.333) // Rozpoznajemy conajmnaj 33% języka.
+            if (((double)languages[0].Weight / languages[0].Terms.Count) < 0.333) // Rozpoznajemy conajmnaj 33% języka.
                 return Result;
             // Reached only when the leader found at least a third of its terms. For example, 3 of
             // 10 (0.30) falls back to Polish, while 4 of 10 (0.40) returns the leader.

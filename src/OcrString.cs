@@ -62,7 +62,7 @@ namespace OcrDocs
             // The distance never exceeds the longer trimmed length, so scores run from 0 to 1. For
             // example, "kitten" against "sitting" has distance 3 and longer length 7, giving 1 -
             // 3/7 ≈ 0.57.
-            return 1.0 - ((double)length / (double)Math.Max(this.Content.Trim().Length, value.Trim().Length));
+            return 1.0 - ((double)length / Math.Max(this.Content.Trim().Length, value.Trim().Length));
         }
 
         /// <summary>

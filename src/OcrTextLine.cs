@@ -57,25 +57,25 @@ namespace OcrDocs
             // Keywords are split on single spaces, so a double space yields an empty keyword that
             // must also match a word.
             string[] keywords = value.Split(' ');
-            List<OcrString> strings = new List<OcrString>();
+            List<OcrString> words = new List<OcrString>();
             foreach (OcrString s in Strings)
             {
                 if (s.IsSpace) continue;
                 if (string.IsNullOrEmpty(s.Content)) continue;
                 if (string.IsNullOrEmpty(s.Content.Trim())) continue;
-                strings.Add(s);
+                words.Add(s);
             }
 
             // Slides a window of keywords.Length words along the non-space words; the first start
             // position where every keyword reaches minAccuracy wins. Near the end the window is
             // cut short, so it cannot reach the full count and no match is reported there.
-            for (int o = 0; o < strings.Count; o++)
+            for (int o = 0; o < words.Count; o++)
             {
                 int s = 0; List<OcrString> findResult = new List<OcrString>();
                 foreach (string keyword in keywords)
                 {
-                    if (s + o >= strings.Count) break; 
-                    OcrString st = strings[o+s];
+                    if (s + o >= words.Count) break; 
+                    OcrString st = words[o+s];
                     if (st.SimilarTo(keyword) >= minAccuracy)
                     {
                         findResult.Add(st);
@@ -96,17 +96,17 @@ namespace OcrDocs
         /// line; 0 for empty input. Example: line "abcd", value "bc" gives windows "ab","bc","cd"
         /// and returns 1.0.
         /// </summary>
-        public double SilimarTo(string value)
+        public double SimilarTo(string value)
         {
-            string _this = this.ToString().ToLower();
-            if (!string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(_this))
+            string lineText = this.ToString().ToLower();
+            if (!string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(lineText))
             {
-                if (_this.Length > value.Length)
+                if (lineText.Length > value.Length)
                 {
                     double best = 0.0;
-                    for (int i = 0; i < _this.Length - value.Length + 1; i++)
+                    for (int i = 0; i < lineText.Length - value.Length + 1; i++)
                     {
-                        string substr = _this.Substring(i, value.Length);
+                        string substr = lineText.Substring(i, value.Length);
                         int dist = LevenshteinDistance.Compute(substr.ToLower().Trim(), value.Trim().ToLower());
                         double accuracy = 1.0 - (double)dist / Math.Max(substr.Trim().Length, value.Trim().Length);
                         if (accuracy > best) best = accuracy;
@@ -118,8 +118,8 @@ namespace OcrDocs
                 {
                     // When the line is not longer than value, the whole line is compared; value is
                     // not lowercased here, so case differences count as edits.
-                    int dist = LevenshteinDistance.Compute(_this.ToLower().Trim(), value);
-                    return 1.0 - (double)dist / Math.Max(_this.ToLower().Trim().Length, value.Length);
+                    int dist = LevenshteinDistance.Compute(lineText.ToLower().Trim(), value);
+                    return 1.0 - (double)dist / Math.Max(lineText.ToLower().Trim().Length, value.Length);
                 }
             }
             else
@@ -155,21 +155,19 @@ namespace OcrDocs
                                     int distance = Strings[i + 2].HPos - (o.HPos + o.Width);
                                     if (distance < o.Height)
                                     {
-                                        {
-                                            // If the joined text does not parse, break leaves the
-                                            // loop and drops the rest of the line.
-                                            var a2 = o.TryGetAmount(o.Content + Strings[i + 2].Content, out cur);
-                                            if (!a2.HasValue) break;
+                                        // If the joined text does not parse, break leaves the
+                                        // loop and drops the rest of the line.
+                                        var a2 = o.TryGetAmount(o.Content + Strings[i + 2].Content, out cur);
+                                        if (!a2.HasValue) break;
 
-                                            var tmp = new OcrExtractedData(a2.Value, o, cur, OcrFields.Unknown);
+                                        var tmp = new OcrExtractedData(a2.Value, o, cur, OcrFields.Unknown);
 
-                                            tmp.FromStrings.Add(Strings[i + 2]);
-                                            ret.Add(tmp);
-                                            usedNext = true;
-                                            // Skips the space and the consumed token; the i++
-                                            // below moves past them.
-                                            i = i + 2;
-                                        }
+                                        tmp.FromStrings.Add(Strings[i + 2]);
+                                        ret.Add(tmp);
+                                        usedNext = true;
+                                        // Skips the space and the consumed token; the i++
+                                        // below moves past them.
+                                        i = i + 2;
                                     }
                                 }
                             }
