@@ -20,14 +20,14 @@ namespace OcrDocs
                 // 26 digits is a bare Polish number; other lengths fail without a check.
                 if (ibanNumber.Length == 26 || ibanNumber.Length == 32)
                 {
-                    var languageCode = ibanNumber.Substring(0, 2);
+                    var checkDigits = ibanNumber.Substring(0, 2);
                     var accountNo = ibanNumber.Substring(2);
 
                     // The check digits move to the end behind "2521", the digit form of the
                     // letters P and L, so the whole value mod 97 must be 1.
-                    var sssss = accountNo + "2521" + languageCode;
-                    int res = ModString(sssss, 97);
-                    result = res == 1 ? true : false;
+                    var rearranged = accountNo + "2521" + checkDigits;
+                    int res = ModString(rearranged, 97);
+                    result = res == 1;
                 }
             }
             catch

@@ -22,7 +22,7 @@ namespace OcrDocs
 		}
 
 
-		public static Image Generate(string[] filez, string outFile)
+		public static Image Generate(string[] fileNames, string outFile)
 		{
 			Image img = null;
 
@@ -31,9 +31,9 @@ namespace OcrDocs
 
 			using (MemoryStream outputStream = new MemoryStream())
 			{
-				for(int i=0; i<filez.Length; i++)
+				for(int i=0; i<fileNames.Length; i++)
 				{
-					using (var tiffImage = Image.FromFile(filez[i]))
+					using (var tiffImage = Image.FromFile(fileNames[i]))
 					{
 						using (MemoryStream tiffImageStream = new MemoryStream())
 						{
@@ -120,7 +120,7 @@ namespace OcrDocs
 
 		public static List<string> Split(string inputFilePath)
 		{
-			List<string> outFilez = new List<string>();
+			List<string> outFiles = new List<string>();
 
 			Image inputImage = Image.FromFile(inputFilePath);
 
@@ -143,12 +143,12 @@ namespace OcrDocs
 					string outFile = Path.Combine(Path.GetDirectoryName(inputFilePath), Path.GetFileNameWithoutExtension(inputFilePath) + "_" + i.ToString() + ".tif");
 					using (Bitmap frame = new Bitmap(inputImage)) frame.Save(outFile, imageCodecInfo, null);
 
-					outFilez.Add(outFile);
+					outFiles.Add(outFile);
 				}
 			}
 			inputImage.Dispose();
 
-			return outFilez;
+			return outFiles;
 		}
 
 

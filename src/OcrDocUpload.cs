@@ -326,9 +326,8 @@ namespace OcrDocs {
 					scalar.Color = "#" + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
 				}
 				scalar.Strings = new List<OcrDocUpload_String>();
-				foreach (OcrString ocrFromString in ocrData.FromStrings)
+				foreach (OcrString fromString in ocrData.FromStrings)
 				{
-					OcrString fromString = ocrFromString;
 					OcrDocUpload_String str = new OcrDocUpload_String();
 					str.Value = fromString.Content;
 					str.HPos = fromString.HPos;
@@ -361,9 +360,8 @@ namespace OcrDocs {
 						scalar.Color = "#" + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
 					}
 					scalar.Strings = new List<OcrDocUpload_String>();
-					foreach (OcrString ocrFromString in ocrData.FromStrings)
+					foreach (OcrString fromString in ocrData.FromStrings)
 					{
-						OcrString fromString = ocrFromString;
 						OcrDocUpload_String str = new OcrDocUpload_String();
 						str.Value = fromString.Content;
 						str.HPos = fromString.HPos;

@@ -78,29 +78,29 @@ namespace OcrDocs
                 {
                     // Files are dealt round-robin into one bucket per processor. Example: 5 files
                     // on 2 cores give buckets of 3 and 2.
-                    int procc = Environment.ProcessorCount;
-                    List<List<string>> list = new List<List<string>>();
-                    for (int i = 0; i < procc; i++)
-                        list.Add(new List<string>());
+                    int processorCount = Environment.ProcessorCount;
+                    List<List<string>> buckets = new List<List<string>>();
+                    for (int i = 0; i < processorCount; i++)
+                        buckets.Add(new List<string>());
 
                     int index = 0;
                     foreach (string fileName in fileNames)
                     {
-                        var l = list[index++];
-                        l.Add(fileName);
-                        if (index == procc) index = 0;
+                        var bucket = buckets[index++];
+                        bucket.Add(fileName);
+                        if (index == processorCount) index = 0;
                     }
 
                     // Each worker writes only its own slot, so no lock is needed; the slots are
                     // merged in bucket order once Parallel.For returns.
-                    var results = new object[procc];
-                    Parallel.For(0, procc, (i, loopState) =>
+                    var results = new List<SourceDocument>[processorCount];
+                    Parallel.For(0, processorCount, (i, loopState) =>
                     {
-                        List<SourceDocument> results_ = new List<SourceDocument>();
-                        foreach (string fileName in list[i])
+                        List<SourceDocument> documents = new List<SourceDocument>();
+                        foreach (string fileName in buckets[i])
                         {
                             SourceDocument srcDoc = new SourceDocument();
-                            string ex = System.IO.Path.GetExtension(fileName);
+                            string extension = System.IO.Path.GetExtension(fileName);
                             string guid = Guid.NewGuid().ToString();
                             srcDoc.Id = guid;
                             srcDoc.OriginalFileName = System.IO.Path.GetFileName(fileName);
@@ -115,7 +115,7 @@ namespace OcrDocs
                                 System.IO.File.Delete(fileName);
                             }
 
-                            if (ex.ToLower() == ".pdf")
+                            if (extension.ToLower() == ".pdf")
                             {
 
                                 if (System.IO.File.Exists(pdftopngFileName))
@@ -144,9 +144,8 @@ namespace OcrDocs
                                         continue;
                                     }
                                     int pageIndex = 0;
-                                    foreach (string fileName_ in files)
+                                    foreach (string pageFileName in files)
                                     {
-                                        var pageFileName = fileName_;
                                         ImagePage page = new ImagePage();
                                         page.FileName = pageFileName;
                                         page.PageIndex = pageIndex++;
@@ -159,13 +158,12 @@ namespace OcrDocs
                                     return;
                                 }
                             }
-                            else if (ex.ToLower() == ".tiff" || ex.ToLower() == ".tif")
+                            else if (extension.ToLower() == ".tiff" || extension.ToLower() == ".tif")
                             {
                                 List<string> frames = MultiPageTiff.Split(newFileName);
                                 int pageIndex = 0;
-                                foreach (string fileName_ in frames)
+                                foreach (string pageFileName in frames)
                                 {
-                                    var pageFileName = fileName_;
                                     ImagePage page = new ImagePage();
                                     page.FileName = pageFileName;
                                     page.PageIndex = pageIndex++;
@@ -181,18 +179,18 @@ namespace OcrDocs
                                 page.PageType = ImagePageTypes.None;
                                 srcDoc.Pages.Add(page);
                             }
-                            results_.Add(srcDoc);
+                            documents.Add(srcDoc);
                             // finished is polled by the timer from the UI thread, hence the atomic
                             // increment.
                             Interlocked.Increment(ref finished);
                         }
-                        results[i] = results_;
+                        results[i] = documents;
                     });
 
                     for (int i = 0; i < results.Length; i++)
                     {
                         if(results[i] != null)
-                            sourceDocuments.AddRange((List<SourceDocument>)results[i]);
+                            sourceDocuments.AddRange(results[i]);
                     }
 
                 });

@@ -75,8 +75,7 @@ namespace OcrDocs
                 XmlDocument oXmlDoc = new XmlDocument();
                 oXmlDoc.Load(settingsFile);
 
-                SentProcessState tmp = Deserialize(oXmlDoc);
-                return tmp;
+                return Deserialize(oXmlDoc);
             }
             else return null;
         }
