@@ -49,36 +49,36 @@ namespace OcrDocs
             p.FileName = sourceFileName;
             // Nesting depth alone decides which class a node becomes. Only the innermost level
             // looks at the element name.
-            foreach (XmlNode node1 in doc.DocumentElement.ChildNodes)
+            foreach (XmlNode printSpaceNode in doc.DocumentElement.ChildNodes)
             {
-                foreach (XmlNode node2 in node1.ChildNodes)
+                foreach (XmlNode composedBlockNode in printSpaceNode.ChildNodes)
                 {
                     // this.Pages.Count is read before the page is added, so it is the index this
                     // page will get: 0 for the first Load.
                     OcrComposedBlock cb = new OcrComposedBlock(this.Pages.Count);
-                    cb.SetupFromNode(node2);
+                    cb.SetupFromNode(composedBlockNode);
                     p.ComposedBlocks.Add(cb);
-                    foreach (XmlNode node3 in node2.ChildNodes)
+                    foreach (XmlNode textBlockNode in composedBlockNode.ChildNodes)
                     {
                         OcrTextBlock tb = new OcrTextBlock(this.Pages.Count);
-                        tb.SetupFromNode(node3);
+                        tb.SetupFromNode(textBlockNode);
                         cb.TextBlocks.Add(tb);
-                        foreach (XmlNode node4 in node3.ChildNodes)
+                        foreach (XmlNode textLineNode in textBlockNode.ChildNodes)
                         {                           
                             OcrTextLine tl = new OcrTextLine(this.Pages.Count);
-                            tl.SetupFromNode(node4);
+                            tl.SetupFromNode(textLineNode);
                             tb.TextLines.Add(tl);
-                            foreach (XmlNode node5 in node4.ChildNodes)
+                            foreach (XmlNode stringNode in textLineNode.ChildNodes)
                             {
                                 OcrString ocrString = new OcrString(this.Pages.Count);
-                                ocrString.SetupFromNode(node5);
+                                ocrString.SetupFromNode(stringNode);
                                 // Any child of a line other than String becomes a space entry with
                                 // no Content or WC.
-                                if (node5.Name == "String")
+                                if (stringNode.Name == "String")
                                 {
                                     ocrString.IsSpace = false;
-                                    ocrString.Content = node5.Attributes.GetNamedItem("CONTENT").Value;
-                                    ocrString.Wc = Convert.ToDouble(node5.Attributes.GetNamedItem("WC").Value, System.Globalization.CultureInfo.InvariantCulture);
+                                    ocrString.Content = stringNode.Attributes.GetNamedItem("CONTENT").Value;
+                                    ocrString.Wc = Convert.ToDouble(stringNode.Attributes.GetNamedItem("WC").Value, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {

@@ -4,7 +4,7 @@ using System.Linq;
 namespace OcrDocs
 {
     /// <summary>
-    ///  表示一个OCR字符串。
+    /// Słowo rozpoznane przez OCR.
     /// </summary>
     public class OcrString : OcrBlock
     {
@@ -14,7 +14,7 @@ namespace OcrDocs
         private bool m_IsSpace;
 
         /// <summary>
-        ///   获取或设置字符串内容。
+        /// Treść słowa.
         /// </summary>
         public string Content
         {
@@ -23,7 +23,7 @@ namespace OcrDocs
         }
 
         /// <summary>
-        ///   获取或设置一个字符串的置信度。
+        /// Pewność rozpoznania słowa (atrybut WC).
         /// </summary>
         public double Wc
         {
@@ -32,7 +32,7 @@ namespace OcrDocs
         }
 
         /// <summary>
-        ///  获取或设置一个值，指示是否是一个空值。
+        /// Czy jest to odstęp między słowami.
         /// </summary>
         public bool IsSpace
         {
@@ -41,16 +41,16 @@ namespace OcrDocs
         }
 
         /// <summary>
-        ///  使用指定的索引初始化新的 <see cref="OcrString"/> .
+        /// Tworzy słowo na stronie o podanym indeksie.
         /// </summary>
-        /// <param name="pageIndex">pageIndex</param>
+        /// <param name="pageIndex">Indeks strony.</param>
         public OcrString(int pageIndex)
         {
             this.PageIndex = pageIndex;
         }
 
         /// <summary>
-        /// 计算与指定字符的相似度。
+        /// Podobieństwo słowa do podanego tekstu (0..1).
         /// </summary>
         public double SimilarTo(string value)
         {
@@ -66,7 +66,7 @@ namespace OcrDocs
         }
 
         /// <summary>
-        ///  获取表示对象的字符串 <see cref="Content"/>.
+        /// Zwraca treść słowa, <see cref="Content"/>.
         /// </summary>
         public override string ToString()
         {
