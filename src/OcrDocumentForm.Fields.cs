@@ -342,10 +342,10 @@ namespace OcrDocs
                 }
 
                 // Worked example: netto 100.05 at rate 23 gives 23.0115, which rounds to 23.01, so
-                // b2 = 123.06. MidpointRounding.AwayFromZero rounds 0.005 up to 0.01 and not to
-                // the even neighbour.
-                decimal v2 = Math.Round(netto * (taxRate / 100), 2, MidpointRounding.AwayFromZero);
-                decimal b2 = netto + v2;
+                // expectedBrutto = 123.06. MidpointRounding.AwayFromZero rounds 0.005 up to 0.01 and
+                // not to the even neighbour.
+                decimal expectedVat = Math.Round(netto * (taxRate / 100), 2, MidpointRounding.AwayFromZero);
+                decimal expectedBrutto = netto + expectedVat;
 
                 // The row's own amounts must add up exactly. A mismatch here is a hard error and
                 // is checked before the tolerance test.
@@ -355,7 +355,7 @@ namespace OcrDocs
                     return false;
                 }
 
-                if (Math.Abs(brutto - b2) > 0.01m || Math.Abs(vat - v2) > 0.01m)
+                if (Math.Abs(brutto - expectedBrutto) > 0.01m || Math.Abs(vat - expectedVat) > 0.01m)
                 {
                     message = string.Format("# Kwoty dla stawki VAT: {0} są nieprawidłowe (rożnica > 0.01)", Convert.ToString(row["TaxRate"]));
                     isWarning = true;

@@ -157,13 +157,13 @@ namespace OcrDocs
                                     {
                                         // If the joined text does not parse, break leaves the
                                         // loop and drops the rest of the line.
-                                        var a2 = o.TryGetAmount(o.Content + Strings[i + 2].Content, out cur);
-                                        if (!a2.HasValue) break;
+                                        var joinedValue = o.TryGetAmount(o.Content + Strings[i + 2].Content, out cur);
+                                        if (!joinedValue.HasValue) break;
 
-                                        var tmp = new OcrExtractedData(a2.Value, o, cur, OcrFields.Unknown);
+                                        var joinedAmount = new OcrExtractedData(joinedValue.Value, o, cur, OcrFields.Unknown);
 
-                                        tmp.FromStrings.Add(Strings[i + 2]);
-                                        ret.Add(tmp);
+                                        joinedAmount.FromStrings.Add(Strings[i + 2]);
+                                        ret.Add(joinedAmount);
                                         usedNext = true;
                                         // Skips the space and the consumed token; the i++
                                         // below moves past them.
@@ -299,12 +299,12 @@ namespace OcrDocs
                                     }
                                     if (isValid)
                                     {
-                                        var tmp = new OcrExtractedData(fullReg, o, OcrFields.Unknown);
+                                        var plate = new OcrExtractedData(fullReg, o, OcrFields.Unknown);
                                         foreach(var item in newSource)
                                         {
-                                            tmp.FromStrings.Add(item);
+                                            plate.FromStrings.Add(item);
                                         }
-                                        ret.Add(tmp);
+                                        ret.Add(plate);
                                     }
                                 }
                             }
