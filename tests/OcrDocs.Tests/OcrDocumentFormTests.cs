@@ -7,6 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using OcrDocs.AccountingService;
 using Xunit;
+using static OcrDocs.Tests.TestSupport;
 
 namespace OcrDocs.Tests
 {
@@ -20,16 +21,6 @@ namespace OcrDocs.Tests
             OcrConfig.Config = OcrConfig.Load(Path.Combine(Dir, "ocrconfig-pl.xml"));
             MainForm.Company = new EK_Company { id = 1, number = 101, taxid = "5260250274", name = "Biuro Rachunkowe Alfa Sp. z o.o." };
             MainForm.Vehicles = new List<EK_Vehicle>();
-        }
-
-        static T Get<T>(OcrDocumentForm form, string name)
-        {
-            return (T)typeof(OcrDocumentForm).GetField(name, Private).GetValue(form);
-        }
-
-        static object Call(OcrDocumentForm form, string name, params object[] args)
-        {
-            return typeof(OcrDocumentForm).GetMethod(name, Private).Invoke(form, args);
         }
 
         // Opens the form on a generated invoice and waits until the document is loaded.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using OcrDocs.AccountingService;
 using OcrDocs.Properties;
 using Xunit;
+using static OcrDocs.Tests.TestSupport;
 
 namespace OcrDocs.Tests
 {
@@ -35,14 +35,9 @@ namespace OcrDocs.Tests
             Directory.Delete(data, true);
         }
 
-        private static T Get<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         private static void Call(object o, string name)
         {
-            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
+            TestSupport.Call(o, name, o, EventArgs.Empty);
         }
 
         /// <summary>

@@ -18,6 +18,22 @@ namespace OcrDocs.Tests
     {
         public static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
 
+        /// <summary>
+        /// A form's private field, e.g. a control.
+        /// </summary>
+        public static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        /// <summary>
+        /// Runs a form's private method, e.g. an event handler.
+        /// </summary>
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+        }
+
         public static readonly string[] PolishInvoice = {
             "Faktura VAT nr FV/12/2026", "Data wystawienia: 2026-12-01", "Data sprzedaży: 2026-11-30", "Termin płatności: 2026-12-15",
             "Sprzedawca: Gamma Handel Sp. z o.o.|Nabywca: Biuro Rachunkowe Alfa Sp. z o.o.", "NIP: 123-456-32-18|NIP: 526-025-02-74",
